@@ -1,0 +1,12 @@
+using UnityEngine;
+using Core;
+
+public class CardConfig : Base {
+
+    #region Property
+
+    public CardColor cardColor;
+    public int cardVal;
+
+    #endregion
+}

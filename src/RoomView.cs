@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to BaseView. All showing and hiding is inherited.
+/// </summary>
+public class RoomView : BaseView
+{
+
+}

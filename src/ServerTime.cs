@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ServerTime : MonoBehaviour
+{
+	public ServerTime ()
+	{
+	}
+
+    void OnGUI()
+    {
+        GUILayout.BeginArea(new Rect(Screen.width / 2 - 100, 0, 200, 30));
+        GUILayout.Label(string.Format("Time Offset: {0}", PhotonNetwork.networkingPeer.ServerTimeInMilliSeconds - System.Environment.TickCount));
+	    if (GUILayout.Button("fetch"))
+	    {
+	        PhotonNetwork.FetchServerTimestamp();
+	    }
+        GUILayout.EndArea();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TestDontDestroyOnLoad : MonoBehaviour 
+{
+	
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
