@@ -153,6 +153,7 @@ public class FriendRequestView : BaseView {
         {
             friendsRequestView.HideView();
             appwarp.GetInstance().UnSubscribeRoom(appwarp.GetInstance().myCurrentRoomId);
+            appwarp.GetInstance().LeaveRoom(appwarp.GetInstance().myCurrentRoomId);
             appwarp.GetInstance().myCurrentRoomId = string.Empty;
         }
     }

@@ -26,7 +26,8 @@ public enum GameMessageState
     TipData,
     StandUpData,
     NewMatchStart,
-    GiftData
+    GiftData,
+    HandsData
 }
 
 // This enum will keep track of user private messages
@@ -1003,7 +1004,13 @@ public enum GiftType
     /// Sticker is 0 and Emotion is 1 by declaration order.
     /// </summary>
     Sticker,
-    Emotion
+    Emotion,
+    FLAG,
+    CLOTH,
+    DRINK,
+    FLOWER,
+    FOOD,
+    SMILEY
 }
 
 // Literals or static data which we send across

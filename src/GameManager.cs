@@ -176,6 +176,10 @@ public class GameManager : Singleton<GameManager> {
             GameObject obj = PhotonNetwork.InstantiateSceneObject(tablePrefab.name,transform.position,Quaternion.identity,0,initData);
             masterPhotonView = obj.GetComponent<PhotonView>();
         }
+        else if (PhotonNetwork.connected)
+        {
+            StartCoroutine(GetObject());
+        }
     }
     
     /// <summary>
@@ -1376,7 +1380,7 @@ public class GameManager : Singleton<GameManager> {
         {
             if (Instance.iam.hasDabbo)
             {
-                GameStateData gameStateData = new GameStateData(true,0);
+                GameStateData gameStateData = new GameStateData(true,gameStartThreshold);
                 Singleton<NetworkMessageManager>.Instance.SendGameStateData(gameStateData);
             }
         }
@@ -1630,6 +1634,12 @@ public class GameManager : Singleton<GameManager> {
         }
         
         SetOrResetUserDabbo(gameDabboData.dabbboUserId, true);
+
+        // The new dabbo holder starts the next round.
+        if (gameDabboData.canIStartGame && gameDabboData.dabbboUserId.Equals(iam.id) && joinedPlayers.Count > 1)
+        {
+            Singleton<NetworkMessageManager>.Instance.SendGameStateData(new GameStateData(true, gameStartThreshold));
+        }
     }
     
     void OnGameStandUpDataReceived(GameStandUpData gameStandUpData)

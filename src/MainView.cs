@@ -87,6 +87,7 @@ public class MainView : BaseView
         // alphaView is shown before the fade starts; the game view and this menu are handed over
         // as separate arrays.
         Singleton<UIManager1>.Instance.alphaView.StartFadingAlpha(.5f, new GameObject[] { Singleton<UIManager1>.Instance.gameview.gameObject }, new GameObject[] { this.gameObject });
+        Singleton<UIManager1>.Instance.JoinRandonRoom();
     }
 
     public void OnVIP()

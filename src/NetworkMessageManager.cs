@@ -77,52 +77,52 @@ public class NetworkMessageManager : Singleton<NetworkMessageManager>
                 GameNetworkMessageDelegate.RaiseOnGameStateDataReceived(gameStateData);
                 break;
 
-            case "1":
+            case "19":
                 PlayersHandData playersHandData = JsonConvert.DeserializeObject<PlayersHandData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnGameHandsDataReceived(playersHandData);
                 break;
 
-            case "2":
+            case "3":
                 MoveData moveData = JsonConvert.DeserializeObject<MoveData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnGameMoveDataReceived(moveData);
                 break;
 
-            case "3":
+            case "4":
                 ChatData chatData = JsonConvert.DeserializeObject<ChatData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseChatMessageReceived(chatData, chatEvent.getSender());
                 break;
 
-            case "4":
+            case "18":
                 GiftData giftData = JsonConvert.DeserializeObject<GiftData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnGiftReceived(giftData, chatEvent.getSender());
                 break;
 
-            case "5":
+            case "9":
                 GameResultData gameResultData = JsonConvert.DeserializeObject<GameResultData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnGameResultDataReceived(gameResultData);
                 break;
 
-            case "6":
+            case "11":
                 GameDabboData gameDabboData = JsonConvert.DeserializeObject<GameDabboData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnGameDabboData(gameDabboData);
                 break;
 
-            case "7":
+            case "16":
                 GameStandUpData gameStandUpData = JsonConvert.DeserializeObject<GameStandUpData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnGameStandUpDataReceived(gameStandUpData);
                 break;
 
-            case "8":
+            case "6":
                 DealerData dealerData = JsonConvert.DeserializeObject<DealerData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnChangeDealer(dealerData);
                 break;
 
-            case "9":
+            case "15":
                 TipData tipData = JsonConvert.DeserializeObject<TipData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnTip(tipData, chatEvent.getSender());
                 break;
 
-            case "10":
+            case "12":
                 UserStateData userStateData = JsonConvert.DeserializeObject<UserStateData>(chatEvent.getMessage());
                 GameNetworkMessageDelegate.RaiseOnUserStateDataReceived(userStateData, chatEvent.getSender());
                 break;
@@ -145,10 +145,6 @@ public class NetworkMessageManager : Singleton<NetworkMessageManager>
         switch (jsonNode[0])
         {
             case "0":
-
-                break;
-
-            case "1":
                 FriendRequestData friendRequestData = JsonConvert.DeserializeObject<FriendRequestData>(message);
                 GameNetworkMessageDelegate.RaiseOnFriendRequestReceived(friendRequestData);
                 break;

@@ -78,12 +78,13 @@ public class PrivateTableView : BaseView
         // and only value 1 reaches index 19 (25000).
         BootAmount = bootAmounts[(int)Mathf.Lerp(0, bootAmounts.Length - 1, 
             progressBar.Value)];
-        TableLimit = Utility.GetPotLimit(BootAmount);
-        MaxBet = Utility.GetMaxChaalAmount(BootAmount);
+        TableLimit = (long)Utility.GetPotLimit(BootAmount);
+        MaxBet = (long)Utility.GetMaxChaalAmount(BootAmount);
     }
     public void OnCreateTable()
     {
         HideView();
+        Singleton<TableInfo>.Instance.SetTablePropertiesOnBootAmount(BootAmount);
         appwarp.GetInstance().CreateNewPrivateRoom(BootAmount);
     }
     public void OnClose()

@@ -197,6 +197,21 @@ public class UserExistCallBack : App42CallBack
         Debug.Log(e);
     }
 }
+public class UserExistCallBack1 : App42CallBack
+{
+    public void OnSuccess(object response)
+    {
+        StorageApi.Instance.isWaitingForUpdateExistRequest = false;
+        IList<Storage.JSONDocument> jsonDocList = ((Storage)response).GetJsonDocList();
+        StorageApi.Instance.updateResponse = jsonDocList.Count > 0 ? jsonDocList[0].GetJsonDoc() : "NotExist";
+    }
+    public void OnException(System.Exception e)
+    {
+        StorageApi.Instance.isWaitingForUpdateExistRequest = false;
+        StorageApi.Instance.updateResponse = "NotExist";
+        Debug.Log(e);
+    }
+}
 public class StorageQueryResponse : App42CallBack
 {
     public void OnSuccess(object response)
@@ -227,7 +242,7 @@ public class AllFriendsCallBack : App42CallBack
         for (int i = 0; i < jsonDocList.Count; i++)
         {
             UserRecord usr = StorageApi.ParseJsonToUserRecord(jsonDocList[i].GetJsonDoc());
-            myRecords.Insert(0,usr);            
+            myRecords.Add(usr);            
         }
         Debug.Log("Total : "+ myRecords.Count);
         StorageApiDelegates.RaiseOnFriendListReceived(myRecords);

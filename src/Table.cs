@@ -83,7 +83,10 @@ public class Table : PhotonCore
             }
         }
 
-        StartGame();
+        if (PhotonNetwork.isMasterClient)
+        {
+            StartGame();
+        }
     }
 
    #endregion IENUMERATORS_METHODS

@@ -350,6 +350,7 @@ public class UIManager :Singleton<UIManager>
 	{
 		// Set the name before connecting, because CreateMyData reads it in OnConnectToNetwork.
 		appwarp.GetInstance().username = mainView.nameText;
+		Singleton<GameManager>.Instance.iam = CreateMyData();
 		appwarp.GetInstance().ConnectToNetwork();
 		mainView.HideView();
 		connectingView.ShowView();

@@ -82,7 +82,7 @@ public class UserInfoView : BaseView {
 	
 	public void OnSendChips()
 	{
-		Singleton<StorageApi>.Instance.UpdateAmount ("100000000000001", long.Parse (chipsAmount.text.ToString()));
+		Singleton<StorageApi>.Instance.UpdateAmount (viewUserID, long.Parse (chipsAmount.text.ToString()));
 	}
 	
 	public void OnSendChat()
