@@ -48,7 +48,7 @@ public static class MainScene
 
     // ---- the scene ----
 
-    static void Build()
+    internal static void Build()
     {
         Sprite[] pictures = Art("Person", 10);
         Sprite[] girls = new Sprite[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
@@ -74,13 +74,15 @@ public static class MainScene
         Cards(Add<CardGenerator>("CardGenerator"));
 
         UIManager1 ui = Add<UIManager1>("UIManager1");
-        ui.initialView = Add<InitialView>("initialView", ui);
+        // The table's Escape (the in-game menu unless a panel is open) runs before the panels close on that key.
+        GamePlayView game = ui.gameview = Add<GamePlayView>("gameview", ui, false);
+        ui.initialView = Mark(Add<InitialView>("initialView", ui), "Initial");
         ui.guestRegistrationView = Add<GuestRegistrationView>("guestRegistrationView", ui, false);
-        ui.helpView = Add<HelpView>("helpView", ui, false);
+        ui.helpView = Mark(Add<HelpView>("helpView", ui, false), "Help");
         ui.mainView = Add<MainView>("mainView", ui, false);
-        ui.settingView = Add<SettingView>("settingView", ui, false);
+        ui.settingView = Mark(Add<SettingView>("settingView", ui, false), "Settings");
         ui.privateTableView = Add<PrivateTableView>("privateTableView", ui, false);
-        ui.inGamePauseView = Add<InGamePauseView>("inGamePauseView", ui, false);
+        ui.inGamePauseView = Mark(Add<InGamePauseView>("inGamePauseView", ui, false), "Menu");
         ui.tableStateView = Add<TableStateView>("tableStateView", ui, false);
         ui.alphaView = Add<AlphaView>("alphaView", ui, false);
         ui.popupInfoView = Add<PopupInfoView>("popupInfoView", ui, false);
@@ -120,7 +122,6 @@ public static class MainScene
         info.chatText = Add<tk2dUITextInput>("chatText", info.chatView);
 
         // The table: seats, timer, pot, dealer and the control panel (which only slides away when hidden).
-        GamePlayView game = ui.gameview = Add<GamePlayView>("gameview", ui, false);
         game.timer = Add<TimerView>("timer", game, false);
         game.timer.timerSprites = Art("Timer", 10);
         ui.controlView = Controls(game);
@@ -152,6 +153,12 @@ public static class MainScene
             Autofill.Fill(root);
         }
         Off(ui.chatView.inputText);
+        ui.privateTableView.progressBar.sendMessageTarget = ui.privateTableView.gameObject;
+        ui.privateTableView.progressBar.SendMessageOnProgressChangeMethodName = "OnSlide";
+        info.amountProgressBar.sendMessageTarget = info.gameObject;
+        info.amountProgressBar.SendMessageOnProgressChangeMethodName = "OnScrollAmountSlider";
+        ui.settingView.toggleButton.sendMessageTarget = ui.settingView.gameObject;
+        ui.settingView.toggleButton.SendMessageOnToggleMethodName = "OnSoundToggle";
     }
 
     static void Cards(CardGenerator generator)
@@ -167,7 +174,7 @@ public static class MainScene
                 CardConfig card = Add<CardConfig>((CardColor)suit + "_" + value);
                 card.cardColor = (CardColor)suit;
                 card.cardVal = value;
-                card.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite();
+                card.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite { name = card.name };
                 Engine.MakePrefab(card.gameObject);
                 generator.cards.Add(card.gameObject);
             }
@@ -192,7 +199,7 @@ public static class MainScene
     static GameObject Button(string name, Component parent)
     {
         GameObject button = Add<tk2dUIItem>(name, parent).gameObject;
-        Go("Deactive", button.transform, false);
+        Mark(Go("Deactive", button.transform, false), "Deactive");
         return button;
     }
 
@@ -213,26 +220,41 @@ public static class MainScene
         seat.playerName = Add<tk2dTextMesh>("playerName", me);
         seat.playerAmount = Add<tk2dTextMesh>("playerAmount", me);
         seat.playerImage = Add<SpriteRenderer>("playerImage", me);
-        seat.dabooView = Add<DabboView>("dabooView", me, false);
-        seat.mainUserTurnAnimationView = Add<BaseView>("mainUserTurnAnimationView", me, false);
-        seat.mainUserWinAnimation = Add<BaseView>("mainUserWinAnimation", me, false);
+        seat.dabooView = Mark(Add<DabboView>("dabooView", me, false), "Dabbo");
+        seat.mainUserTurnAnimationView = Mark(Add<BaseView>("mainUserTurnAnimationView", me, false), "Turn");
+        seat.mainUserWinAnimation = Mark(Add<BaseView>("mainUserWinAnimation", me, false), "Win");
         seat.mainUserHiddenView = Add<BaseView>("mainUserHiddenView", me, false);
         seat.userGiftContainer = Add<SpriteRenderer>("userGiftContainer", me, false).transform;
-        seat.seeButton = Add<tk2dUIItem>("seeButton", me, false).gameObject;
+        tk2dUIItem see = Mark(Add<tk2dUIItem>("seeButton", me, false), "See");
+        see.sendMessageTarget = seat.gameObject;
+        see.SendMessageOnClickMethodName = "OnSee";
+        seat.seeButton = see.gameObject;
         seat.registerUserCards = CardSlots("registerUserCards", me, -2);
 
         BaseView other = seat.otherUserView = Add<BaseView>("otherUserView", seat, false);
         seat.otherPlayerName = Add<tk2dTextMesh>("otherPlayerName", other);
         seat.otherPlayerAmount = Add<tk2dTextMesh>("otherPlayerAmount", other);
         seat.otherPlayerImage = Add<SpriteRenderer>("otherPlayerImage", other);
-        seat.otherDabooView = Add<DabboView>("otherDabooView", other, false);
-        seat.userTurnAnimationView = Add<BaseView>("userTurnAnimationView", other, false);
-        seat.otherUserWinAnimation = Add<BaseView>("otherUserWinAnimation", other, false);
+        seat.otherDabooView = Mark(Add<DabboView>("otherDabooView", other, false), "Dabbo");
+        seat.userTurnAnimationView = Mark(Add<BaseView>("userTurnAnimationView", other, false), "Turn");
+        seat.otherUserWinAnimation = Mark(Add<BaseView>("otherUserWinAnimation", other, false), "Win");
         seat.otherUserHiddenView = Add<BaseView>("otherUserHiddenView", other, false);
-        seat.otherCrounView = Add<CrounView>("otherCrounView", other, false);
+        seat.otherCrounView = Mark(Add<CrounView>("otherCrounView", other, false), "Crown");
         seat.otherUserGiftContainer = Add<SpriteRenderer>("otherUserGiftContainer", other, false).transform;
         seat.otherUserCards = CardSlots("otherUserCards", other, 1);
         return seat;
+    }
+
+    /// <summary>A placeholder sprite named after what it marks, so the screen listing shows it.</summary>
+    static T Mark<T>(T marked, string name) where T : Component
+    {
+        marked.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite { name = name };
+        return marked;
+    }
+
+    static GameObject Mark(GameObject marked, string name)
+    {
+        return Mark(marked.transform, name).gameObject;
     }
 
     /// <summary>Three face-down card slots, hidden until dealt.</summary>
@@ -244,7 +266,7 @@ public static class MainScene
         for (int i = 0; i < 3; i++)
         {
             SpriteRenderer slot = Add<SpriteRenderer>("card" + (i + 1), holder, false);
-            slot.sprite = new Sprite();
+            slot.sprite = new Sprite { name = "Back" };
             slot.sortingOrder = i + 1;
             slot.transform.localPosition = new Vector3(0.3f * (i - 1), 0, 0);
             slots[i] = slot.transform;
@@ -294,6 +316,13 @@ public static class MainScene
         ChatViewControler chat = Add<ChatViewControler>("chatView", ui, false);
         GameObject row = Add<ChatItem>("item").gameObject;
         Autofill.Fill(row);
+        // A tap on the row picks its template; a tap on its delete button removes it.
+        foreach (GameObject button in new[] { row, row.GetComponent<ChatItem>().deleteButton })
+        {
+            tk2dUIItem press = button.AddComponent<tk2dUIItem>();
+            press.sendMessageTarget = row;
+            press.SendMessageOnClickMethodName = button == row ? "OnTemplate" : "OnDelete";
+        }
         Engine.MakePrefab(row);
         chat.item = row;
         chat.myHistory = Bubble("myHistory");
@@ -326,8 +355,11 @@ public static class MainScene
         view.dealerTime = Add<tk2dTextMesh>("dealerTime", view.dealerInfo.transform);
         view.tipsAndChangeDealer = Go("tipsAndChangeDealer", view.dealerInfo.transform);
         view.tipsAndSlider = Go("tipsAndSlider", view.dealerInfo.transform, false);
-        view.sliderValue = Add<tk2dUIProgressBar>("sliderValue", view.tipsAndSlider.transform);
-        view.tipScroll = Add<tk2dUIScrollbar>("tipScroll", view.tipsAndSlider.transform);
+        // One tip slider: its scrollbar (reset on open) and its value bar; a slide sets the tip.
+        view.tipScroll = Add<tk2dUIScrollbar>("tipSlider", view.tipsAndSlider.transform);
+        view.sliderValue = view.tipScroll.gameObject.AddComponent<tk2dUIProgressBar>();
+        view.tipScroll.sendMessageTarget = view.gameObject;
+        view.tipScroll.SendMessageOnScrollMethodName = "OnTipSlider";
         view.tipText = Add<tk2dTextMesh>("tipText", view.tipsAndSlider.transform);
         view.dealerPurchaseView = Add<DealerPurchaseView>("dealerPurchaseView", view, false);
         view.dealersView = Add<BaseView>("dealersView", view, false);

@@ -22,20 +22,26 @@ public static class OldScene
         ui.mainView.heading = "Enter your name";
         ui.connectingView = MainScene.Add<ConnectingView>("connectingView", ui, false);
         ui.roomView = MainScene.Add<RoomView>("roomView", ui, false);
-        ui.controlView = MainScene.Add<TempControlView>("controlView", ui, false);
 
-        // Five seats (the room's maximum), each with its "Name" label and its "BasicButton" to sit.
+        // The table: five seats (the room's maximum), each with its "Name" label and its "BasicButton"
+        // to sit there; the move panel shows with the table, so the first player can move.
         TempGameView game = ui.gameview = MainScene.Add<TempGameView>("gameview", ui, false);
-        game.playersList = new Transform[5];
-        for (int i = 0; i < game.playersList.Length; i++)
+        ui.controlView = MainScene.Add<TempControlView>("controlView", game);
+        string[] sit = { "OnOne", "OnTwo", "OnThree", "OnFour", "OnFive" };
+        game.playersList = new Transform[sit.Length];
+        for (int i = 0; i < sit.Length; i++)
         {
             game.playersList[i] = MainScene.Go("seat" + (i + 1), game).transform;
             game.playersList[i].localPosition = new Vector3(4 * (i - 2), i % 2 == 0 ? -2 : 2, 0);
             MainScene.Add<tk2dTextMesh>("Name", game.playersList[i]);
-            MainScene.Add<tk2dUIItem>("BasicButton", game.playersList[i]);
+            tk2dUIItem button = MainScene.Add<tk2dUIItem>("BasicButton", game.playersList[i]);
+            button.sendMessageTarget = game.gameObject;
+            button.SendMessageOnClickMethodName = sit[i];
         }
         game.timerProgressBar = MainScene.Add<EnergyBar>("timerProgressBar", game, false);
-        game.glowTransform = MainScene.Go("glowTransform", game, false).transform;
+        SpriteRenderer glow = MainScene.Add<SpriteRenderer>("glowTransform", game, false);
+        glow.sprite = new Sprite { name = "Glow" };
+        game.glowTransform = glow.transform;
 
         foreach (GameObject root in new GameObject[] { gameManager.gameObject, tableInfo.gameObject, ui.gameObject })
         {

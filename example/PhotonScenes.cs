@@ -51,7 +51,6 @@ public static class PhotonScenes
         player.AddComponent<Rigidbody>();
         playerView.observed = player.AddComponent<NetworkPlayer>();
         player.AddComponent<MoveByKeys>();
-        player.AddComponent<OnClickDestroy>();
         Prefab(player);
 
         GameObject ball = MainScene.Go("Ball");
@@ -65,6 +64,7 @@ public static class PhotonScenes
         ManualPhotonViewAllocator allocator = MainScene.Add<ManualPhotonViewAllocator>("Allocator");
         allocator.GetComponent<PhotonView>().viewID = 2;
         allocator.Prefab = ball;
+        MainScene.Add<OnClickDestroy>("Crate").GetComponent<PhotonView>().viewID = 3;
         GameObject camera = MainScene.Go("Main Camera");
         camera.AddComponent<PointedAtGameObjectInfo>();
         camera.AddComponent<ServerTime>();

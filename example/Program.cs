@@ -19,9 +19,8 @@ public static class Program
                 PhotonScenes.Register();
                 break;
             case "fbtest":
-                // TODO(lead): FacebookTestScene.Register();
-                Console.Error.WriteLine("scene set 'fbtest' is not connected yet");
-                return 1;
+                FacebookTestScene.Register();
+                break;
             default:
                 Console.Error.WriteLine("unknown scene '" + scene + "': use main, old, photon or fbtest");
                 return 1;

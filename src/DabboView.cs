@@ -16,12 +16,12 @@ public class DabboView : BaseView
 
     /// <summary>
     /// Plays the opening animation backwards from its end and deactivates only after its full
-    /// length. This is skipped when inactive, since Unity cannot start a coroutine on an inactive
-    /// object.
+    /// length. This is skipped when inactive (itself or a parent), since Unity cannot start a
+    /// coroutine on an inactive object.
     /// </summary>
     public override void HideView()
     {
-        if (gameObject.activeSelf)
+        if (gameObject.activeInHierarchy)
         {
             thisAnimation.Stop();
             thisAnimation[Literals.DABBO].speed = -1;

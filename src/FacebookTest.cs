@@ -22,6 +22,7 @@ public class FacebookTest : tk2dUIBaseDemoController
     private void Awake()
     {
         instance = this;
+        FacebookManager.onFacebookFriends += OnFriendsGet;
     }
 
     

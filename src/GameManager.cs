@@ -988,6 +988,8 @@ public class GameManager : Singleton<GameManager> {
     /// <param name="isChal">If set to <c>true</c> is chal.</param>
     void AquireTurn(string turnPlayer,string nextTurnPlayer,bool isBlindState = false,bool isChal = false)
     {
+        // A pack or a time-out passes the last bet's state on, so the stake is not halved or doubled for it.
+        isLastBetBlind = isBlindState;
         UIManager1.Instance.gameview.RemoveTurnAnimationToSeat(joinedPlayers[turnPlayer].playerLocalPosition);
         UIManager1.Instance.gameview.AddTurnAnimationToSeat(joinedPlayers[nextTurnPlayer].playerLocalPosition);
 
@@ -1194,12 +1196,13 @@ public class GameManager : Singleton<GameManager> {
 			
 			if(GetPlayingUserCount() > 1)
 			{
-				AquireTurn(moveData.playerId, moveData.nextPlayerId);
+				AquireTurn(moveData.playerId, moveData.nextPlayerId, isLastBetBlind);
 			}
 		}
 	}
 
 	private bool isCheckForPackActionIsTaken=false;
+	private bool isLastBetBlind = true;
 
 	/// <summary>
 	/// Actions if AppPause.
@@ -1408,6 +1411,7 @@ public class GameManager : Singleton<GameManager> {
             isGameRunning = true;
 
             StopCoroutine("ProcessForCorrectDabbo");
+            isLastBetBlind = true;
 
 			Singleton<TableInfo>.Instance.ClearAllHands();
             UpdateJoinedPlayerIsPlaying(true);
@@ -1492,7 +1496,7 @@ public class GameManager : Singleton<GameManager> {
 				
 				if(GetPlayingUserCount() > 1)
 				{
-					AquireTurn(moveData.playerId, moveData.nextPlayerId);
+					AquireTurn(moveData.playerId, moveData.nextPlayerId, isLastBetBlind);
 				}
 			}
 		}
@@ -1507,7 +1511,8 @@ public class GameManager : Singleton<GameManager> {
 
             if(moveData.playerId.Equals(iam.id))
             {
-                CheckForWinner();
+                // After the show's chaal has reached the pot (PlayerSit.OnChal) and the hands were shown (ShowText).
+                StartCoroutine(AfterSeconds(5.0f, CheckForWinner));
             }
 		}
 		else if (!moveData.isBlind && !moveData.isPack && !moveData.isTimeExpired && !moveData.isShow && moveData.isDummyMove)
@@ -1635,11 +1640,23 @@ public class GameManager : Singleton<GameManager> {
         
         SetOrResetUserDabbo(gameDabboData.dabbboUserId, true);
 
-        // The new dabbo holder starts the next round.
-        if (gameDabboData.canIStartGame && gameDabboData.dabbboUserId.Equals(iam.id) && joinedPlayers.Count > 1)
+        // The new dabbo holder starts the next round once the result has been shown (ShowWinnerAndCardState).
+        if (gameDabboData.canIStartGame && gameDabboData.dabbboUserId.Equals(iam.id))
         {
-            Singleton<NetworkMessageManager>.Instance.SendGameStateData(new GameStateData(true, gameStartThreshold));
+            StartCoroutine(AfterSeconds(5.0f, () =>
+            {
+                if (joinedPlayers.Count > 1)
+                {
+                    Singleton<NetworkMessageManager>.Instance.SendGameStateData(new GameStateData(true, gameStartThreshold));
+                }
+            }));
         }
+    }
+
+    IEnumerator AfterSeconds(float seconds, Action action)
+    {
+        yield return new WaitForSeconds(seconds);
+        action();
     }
     
     void OnGameStandUpDataReceived(GameStandUpData gameStandUpData)
@@ -1668,7 +1685,8 @@ public class GameManager : Singleton<GameManager> {
     /// </summary>
     public void OnCollectBootAmount()
 	{
-		CheckIsAmountSetToMe(iam.id,Singleton<TableInfo>.Instance.BootAmount,false);
+		if (GetIsPlaying(iam.id))
+			CheckIsAmountSetToMe(iam.id,Singleton<TableInfo>.Instance.BootAmount,false);
 		
 	}
 	

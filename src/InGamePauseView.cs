@@ -23,8 +23,7 @@ public class InGamePauseView : BaseView {
     }
 
     /// <summary>
-    /// Only unsubscribes from the room's updates. The seat and room membership stay, unlike in
-    /// OnStandUp.
+    /// Unsubscribes from the room's updates and leaves the room, so the seat is freed for the others.
     /// </summary>
     public void OnBackToLobby()
     {
@@ -33,6 +32,7 @@ public class InGamePauseView : BaseView {
         Singleton<GameManager>.Instance.amIRoomCreator = false;
         Singleton<UIManager1>.Instance.controlView.HideView();
         appwarp.GetInstance().UnSubscribeRoom(appwarp.GetInstance().myCurrentRoomId);
+        appwarp.GetInstance().LeaveRoom(appwarp.GetInstance().myCurrentRoomId);
         HideView();
     }
 

@@ -603,8 +603,8 @@ public class PlayerSit : BaseView
             }
         }
         // Only the local player's seat writes to the chat log, so each message is logged once, not
-        // once per seat.
-        if (userID.Equals(GameManager.Instance.iam.id))
+        // once per seat; a private message only on its sender and receiver.
+        if (userID.Equals(GameManager.Instance.iam.id) && (!chatData.isPrivateChat || sender.Equals(userID) || chatData.receiverUserID.Equals(userID)))
         {
             UIManager1.Instance.chatView.AddChat(
                 (sender.Equals(GameManager.Instance.iam.id) ? "me" : "other"),

@@ -60,9 +60,9 @@ public class RequestItem : MonoBehaviour
 
     public void OnAccept()
     {
-        Singleton<UIManager1>.Instance.friendRequestView.OnRequestAccept(roomId);
-
         Singleton<TableInfo>.Instance.SetTablePropertiesOnBootAmount(int.Parse(bootAmount));
+
+        Singleton<UIManager1>.Instance.friendRequestView.OnRequestAccept(roomId);
 
         for (int i = 0; i < Singleton<UIManager1>.Instance.friendRequestView.listItems.Count; i++)
         {

@@ -377,6 +377,8 @@ public class UIManager1 : Singleton<UIManager1>
 			if (totalJoinedUsers.Equals(1))
 			{
 				Singleton<GameManager>.Instance.SetDabboToMe();
+				// The others read the dabbo from this player's saved data.
+				appwarp.GetInstance().SetCustomUserData(Singleton<GameManager>.Instance.iam.id, Utility.ParsePlayerStructureToJson(Singleton<GameManager>.Instance.iam));
 			}
 			Singleton<GameManager>.Instance.AddJoinPlayer(Singleton<GameManager>.Instance.iam.id, Singleton<GameManager>.Instance.iam);
 		}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 namespace Facebook
 {
@@ -33,7 +34,6 @@ public class FBResult
 
 public static class FB
 {
-    static Facebook.InitDelegate pendingInit;
     static JArray accounts;
     static JObject account;
     static string scope = string.Empty;
@@ -49,16 +49,16 @@ public static class FB
         get { return account == null ? string.Empty : (string)account["id"]; }
     }
 
-    // The init callback arrives on the next FB call, as the real one arrives a little after Init returns.
+    // The init callback arrives on the next frame, as the real one arrives a little after Init returns.
     public static void Init(Facebook.InitDelegate onInitComplete, Facebook.HideUnityDelegate onHideUnity = null)
     {
-        RunPending();
-        pendingInit = onInitComplete;
+        GameObject go = new GameObject("FacebookInit");
+        UnityEngine.Object.DontDestroyOnLoad(go);
+        go.AddComponent<FacebookInit>().callback = onInitComplete;
     }
 
     public static void Login(string scope, Facebook.FacebookDelegate callback)
     {
-        RunPending();
         FB.scope = scope ?? string.Empty;
         string wanted = Environment.GetEnvironmentVariable("TEENPATTI_FB_ACCOUNT");
         string error = null;
@@ -90,14 +90,12 @@ public static class FB
 
     public static void Logout()
     {
-        RunPending();
         account = null;
     }
 
     public static void AppRequest(string message, string[] to, string filters, string[] excludeIds, int? maxRecipients,
         string data, string title, Facebook.FacebookDelegate callback)
     {
-        RunPending();
         if (account == null)
         {
             if (callback != null)
@@ -118,7 +116,6 @@ public static class FB
     // Answers "me", "me/permissions", "me/friends" and "<id>", with "?fields=a,b,friends.fields(c,d)".
     public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback)
     {
-        RunPending();
         JObject answer = null;
         string error = null;
         string[] parts = query.Split(new char[] { '?' }, 2);
@@ -147,14 +144,6 @@ public static class FB
             error = "Unsupported request " + query;
         if (callback != null)
             callback(new FBResult(answer == null ? string.Empty : answer.ToString(Formatting.None), error));
-    }
-
-    static void RunPending()
-    {
-        Facebook.InitDelegate init = pendingInit;
-        pendingInit = null;
-        if (init != null)
-            init();
     }
 
     static JArray Load()
@@ -243,5 +232,18 @@ public static class FB
                 depth--;
         }
         return list;
+    }
+}
+
+// The hidden object that hands FB.Init's callback on in the frame after Init.
+public class FacebookInit : MonoBehaviour
+{
+    internal Facebook.InitDelegate callback;
+
+    void Update()
+    {
+        Destroy(gameObject);
+        if (callback != null)
+            callback();
     }
 }

@@ -28,6 +28,7 @@ public static class PhotonNetwork
     private static bool createdRoom;
     private static int joinCount;
     private static string roomId;
+    private static string joinMark;
     private static readonly Dictionary<string, PhotonPlayer> players = new Dictionary<string, PhotonPlayer>();
     private static readonly HashSet<string> present = new HashSet<string>();
     private static readonly HashSet<int> allocated = new HashSet<int>();
@@ -323,13 +324,14 @@ public static class PhotonNetwork
             allocated.Clear();
             Request(new JObject { ["op"] = "getRoomInfo", ["room"] = roomId }, info =>
             {
-                joining = new Room((JObject)info["room"], true, true);
+                joining = new Room((JObject)info["room"]);
                 foreach (JToken user in info["room"]["users"])
                 {
                     present.Add((string)user);
                 }
             });
-            link.Send(new JObject { ["op"] = "roomMessage", ["room"] = roomId, ["msg"] = new JObject { ["k"] = "join" }, ["buffered"] = true });
+            joinMark = Guid.NewGuid().ToString("N");
+            link.Send(new JObject { ["op"] = "roomMessage", ["room"] = roomId, ["msg"] = new JObject { ["k"] = "join", ["n"] = joinMark }, ["buffered"] = true });
         });
     }
 
@@ -380,13 +382,15 @@ public static class PhotonNetwork
         SendToAll("OnPhotonPlayerDisconnected", players[user]);
     }
 
+    // Each join in the room's order gives the next actor number; a message kept from before this
+    // client joined is dropped when its sender has left (or joined again since), as PUN cleans up.
     private static void RoomMessage(string sender, JObject msg, JObject raw)
     {
         string kind = (string)msg["k"];
         if (kind == "join")
         {
             joinCount++;
-            if (sender == playerName && room == null)
+            if ((string)msg["n"] == joinMark && room == null)
             {
                 player.ID = joinCount;
                 players[sender] = player;
@@ -413,11 +417,17 @@ public static class PhotonNetwork
         }
         if (room == null)
         {
+            raw["actor"] = players.ContainsKey(sender) ? players[sender].ID : 0;
             held.Add(raw);
             return;
         }
-        bool sceneObject = kind == "inst" && (int)msg["v"] < 1000;
-        if (sender == playerName || !present.Contains(sender) && !sceneObject || !players.ContainsKey(sender))
+        if (!players.ContainsKey(sender))
+        {
+            return;
+        }
+        bool kept = raw["actor"] != null;
+        bool gone = !present.Contains(sender) || kept && (int)raw["actor"] != players[sender].ID;
+        if (!kept && sender == playerName || gone && !(kind == "inst" && (int)msg["v"] < 1000))
         {
             return;
         }

@@ -108,10 +108,8 @@ public class RoomInfo
 
 public class Room : RoomInfo
 {
-    internal Room(Newtonsoft.Json.Linq.JObject room, bool open, bool visible) : base(room)
+    internal Room(Newtonsoft.Json.Linq.JObject room) : base(room)
     {
-        this.open = open;
-        this.visible = visible;
     }
 
     public override int playerCount

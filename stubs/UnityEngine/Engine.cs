@@ -656,9 +656,10 @@ namespace UnityEngine
                     Call(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in behaviours.ToArray())
+            // As in Unity, a behaviour enabled during this pass gets its first Update next frame.
+            foreach (MonoBehaviour mb in behaviours.Where(x => Ready(x) && x.started).ToArray())
             {
-                if (Ready(mb) && mb.started)
+                if (Ready(mb))
                 {
                     Call(mb, "Update");
                 }
@@ -755,8 +756,22 @@ namespace UnityEngine
         // ---- host input ----
 
         /// <summary>Any scene object, inactive too, by name or by a path "a/b/c" that may start at any object; active ones first.</summary>
+        /// <summary>"path#N" gives the Nth active object at that path, for rows made from one prefab.</summary>
         public static GameObject Find(string nameOrPath)
         {
+            int hash = nameOrPath.LastIndexOf('#'), n;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out n))
+            {
+                string path = nameOrPath.Substring(0, hash);
+                foreach (GameObject g in SceneObjects())
+                {
+                    if (g.activeInHierarchy && FindIn(new[] { g }, path) == g && --n == 0)
+                    {
+                        return g;
+                    }
+                }
+                return null;
+            }
             return FindIn(SceneObjects(), nameOrPath);
         }
 
