@@ -22,6 +22,8 @@ public static class OldScene
         ui.mainView.heading = "Enter your name";
         ui.connectingView = MainScene.Add<ConnectingView>("connectingView", ui, false);
         ui.roomView = MainScene.Add<RoomView>("roomView", ui, false);
+        MainScene.Add<tk2dTextMesh>("title", ui.connectingView).text = "Connecting...";
+        MainScene.Add<tk2dTextMesh>("title", ui.roomView).text = "Join a table";
 
         // The table: five seats (the room's maximum), each with its "Name" label and its "BasicButton"
         // to sit there; the move panel shows with the table, so the first player can move.

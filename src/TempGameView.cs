@@ -323,7 +323,7 @@ public class TempGameView : BaseView
 	{
 		float i = 0;
 		// A playerMoveTime of zero makes rate infinite, so the loop ends on the first frame.
-		float rate = 1/Singleton<GameManager>.Instance.playerMoveTime;
+		float rate = 1f/Singleton<GameManager>.Instance.playerMoveTime;
 		while (i < 1.0f)
 		{
 			i += Time.deltaTime*rate;

@@ -358,6 +358,7 @@ public class UIManager :Singleton<UIManager>
 
 	public void JoinRandonRoom()
 	{
+		Singleton<TableInfo>.Instance.SetTableProperties();
 		appwarp.GetInstance().GetRoomWithProperties();
 	}
 

@@ -39,7 +39,7 @@ public class TableFeatureTests
     }
 
     /// <summary>
-    /// Play Now, then watch the table (seat 0) or take that seat; the name shows on the own seat.
+    /// Play Now (until the other player shows, when given), then take the seat (null: only watch).
     /// </summary>
     private static void ToTable(Game game, string name, string seat, string other = null)
     {
@@ -171,6 +171,7 @@ public class TableFeatureTests
             screen = Until(bob, "mainView/userName: Bob");
             Assert.DoesNotContain("gameview/", screen);
             Until(alice, "otherPlayerName: Bob", true);
+            Assert.DoesNotContain("ERROR", alice.Output + bob.Output);
         }
     }
 
@@ -286,6 +287,7 @@ public class TableFeatureTests
             Until(bob, "otherPlayerName: Alice", true);
             alice.Do("resume");
             Assert.DoesNotContain("gameview/", Until(alice, "mainView/userName: Alice"));
+            Assert.DoesNotContain("ERROR", alice.Output);
         }
     }
 

@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 4 and 5 (a round, time out) through the start, and the rules a round rests on, in-process.
+/// </summary>
+public class RoundTests : IDisposable
+{
+    static RoundTests()
+    {
+        Environment.SetEnvironmentVariable("TEENPATTI_PREFS", Harness.TempFile("prefs.json"));
+        MainScene.Register();
+        Engine.RegisterScene("round tests: empty", () => { });
+    }
+
+    public void Dispose()
+    {
+        Engine.LoadScene("round tests: empty");
+    }
+
+    // ---- through the start ----
+
+    private static string WaitScreen(Game game, string text, int seconds = 20)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        string screen = game.Screen();
+        while (!screen.Contains(text) && DateTime.Now < end)
+        {
+            screen = game.Screen();
+        }
+        Assert.Contains(text, screen);
+        return screen;
+    }
+
+    private static Game Guest(string name, string prefs)
+    {
+        Game game = Harness.Start("main", prefs);
+        game.Do("click initialView OnPlayAsGuest", "type guestRegistrationView/textInput " + name, "click guestRegistrationView OnLogin");
+        WaitScreen(game, "mainView/userMoney");
+        return game;
+    }
+
+    /// <summary>Ann sits at seat 3 and holds the marker; Bob sits at seat 1 and has the first turn.</summary>
+    private static void SitDown(Game ann, Game bob)
+    {
+        ann.Do("click mainView OnPlayNow", "wait 2", "click gameview OnThree");
+        WaitScreen(ann, "seat1/userView/playerName: Ann");
+        bob.Do("click mainView OnPlayNow", "wait 2", "click gameview OnOne");
+        WaitScreen(ann, "Round Starts In");
+        WaitScreen(bob, "Round Starts In");
+    }
+
+    private const string MyTurn = "seat1/userView/mainUserTurnAnimationView: (sprite Turn)";
+
+    [Fact]
+    public void TwoGuestsPlayARoundAndTheBetterHandTakesThePot()
+    {
+        string annPrefs = Harness.TempFile("prefs.json");
+        string annHas;
+        Game ann = Guest("Ann", annPrefs);
+        using (Game bob = Guest("Bob", Harness.TempFile("prefs.json")))
+        {
+            SitDown(ann, bob);
+            string bobSees = WaitScreen(bob, MyTurn);
+            Assert.Contains("seat1/userView/playerAmount: $29950", bobSees);
+            Assert.Contains("seat1/userView/registerUserCards/card3: (sprite Back)", bobSees);
+            Assert.Contains("seat3/otherUserView/otherUserCards/card3: (sprite Back)", bobSees);
+            Assert.Contains("controlView/chalButton/Deactive", bobSees);
+            Assert.DoesNotContain("controlView/blindButton/Deactive", bobSees);
+            string annSees = WaitScreen(ann, "gameAmountText: $ 100");
+            Assert.Contains("seat1/userView/playerAmount: $29950", annSees);
+            Assert.Contains("seat4/otherUserView/userTurnAnimationView: (sprite Turn)", annSees);
+
+            // Bob plays blind at the boot; Ann sees (the stake doubles), tries plus and minus, and chaals.
+            bob.Do("click controlView/blindButton");
+            annSees = WaitScreen(ann, MyTurn);
+            Assert.Contains("seat4/otherUserView/otherPlayerName: Blind", annSees);
+            Assert.Contains("controlView/challAmountText: $50", annSees);
+            ann.Do("click seat1/userView/seeButton");
+            annSees = WaitScreen(ann, "controlView/challAmountText: $100");
+            Assert.Contains("controlView/blindButton/Deactive", annSees);
+            Assert.DoesNotContain("controlView/chalButton/Deactive", annSees);
+            Assert.Contains("Ann/", annSees);
+            ann.Do("click controlView/plusChalButton");
+            WaitScreen(ann, "controlView/challAmountText: $200");
+            ann.Do("click controlView/minusChalButton");
+            WaitScreen(ann, "controlView/challAmountText: $100");
+            ann.Do("click controlView/chalButton");
+
+            // Blind after a seen chaal pays half; Bob asks for the show.
+            bobSees = WaitScreen(bob, MyTurn);
+            Assert.Contains("seat3/otherUserView/otherPlayerName: Chaal", bobSees);
+            Assert.Contains("controlView/challAmountText: $50", bobSees);
+            WaitScreen(bob, "gameAmountText: $ 250");
+            bob.Do("click controlView/showButton");
+            bobSees = WaitScreen(bob, "WinAnimation: (sprite Win)");
+            Assert.Contains("Ann/", bobSees);
+            Assert.Contains("Bob/", bobSees);
+
+            // Pot 300: each paid 150, the winner has 30150 and the other 29850.
+            bool bobWon = bobSees.Contains("seat1/userView/mainUserWinAnimation: (sprite Win)");
+            annHas = bobWon ? "29850" : "30150";
+            WaitScreen(bob, "seat1/userView/playerAmount: $" + (bobWon ? "30150" : "29850"));
+            WaitScreen(ann, "seat1/userView/playerAmount: $" + annHas);
+
+            // The marker passes to Bob, who starts the next round.
+            bobSees = WaitScreen(bob, "Round Starts In");
+            Assert.Contains("seat1/userView/dabooView: (sprite Dabbo)", bobSees);
+            WaitScreen(ann, "seat4/otherUserView/otherDabooView: (sprite Dabbo)");
+            ann.Dispose();
+        }
+        // Ann left before the next boot: her chips are the saved ones after a restart.
+        using (Game again = Guest("Ann", annPrefs))
+        {
+            Assert.Contains("mainView/userMoney: " + annHas, again.Screen());
+        }
+    }
+
+    [Fact]
+    public void APlayerWhoLetsTheTimerRunOutLosesTheRoundToTheOther()
+    {
+        using (Game ann = Guest("Ann", Harness.TempFile("prefs.json")))
+        using (Game bob = Guest("Bob", Harness.TempFile("prefs.json")))
+        {
+            SitDown(ann, bob);
+            WaitScreen(bob, MyTurn);
+            WaitScreen(ann, "seat4/otherUserView/otherPlayerName: Time Exp", 30);
+            string annSees = WaitScreen(ann, "seat1/userView/playerAmount: $30050");
+            Assert.Contains("seat1/userView/mainUserWinAnimation: (sprite Win)", annSees);
+            WaitScreen(bob, "seat1/userView/playerAmount: $29950");
+        }
+    }
+
+    // ---- the rules, on the game's objects in-process ----
+
+    /// <summary>"14S 2H 3D": values 2-14 with suit S, H, D or C, as CardGenerator's cards.</summary>
+    private static BiteValue Hand(string cards)
+    {
+        BiteValue hand = new GameObject("hand").AddComponent<BiteValue>();
+        foreach (string card in cards.Split(' '))
+        {
+            CardConfig config = new GameObject(card).AddComponent<CardConfig>();
+            config.cardVal = int.Parse(card.Substring(0, card.Length - 1));
+            config.cardColor = (CardColor)"SHDC".IndexOf(card[card.Length - 1]);
+            config.transform.SetParent(hand.transform);
+        }
+        hand.CalculateBiteValue();
+        return hand;
+    }
+
+    [Theory]
+    [InlineData("2S 2H 2D", "Triple", "12H 14H 13H", "Pure Sequence")]
+    [InlineData("3C 3S 3H", "Triple", "2S 2H 2D", "Triple")]
+    [InlineData("3H 2H 4H", "Pure Sequence", "12S 13H 14D", "Sequence")]
+    [InlineData("2S 4H 3D", "Sequence", "14C 13C 11C", "Color")]
+    [InlineData("14S 2H 3D", "Sequence", "2C 3S 4H", "Sequence")]
+    [InlineData("13S 12H 14D", "Sequence", "11S 12H 13D", "Sequence")]
+    [InlineData("2D 5D 3D", "Color", "14S 14H 13D", "Pair")]
+    [InlineData("14H 12H 3H", "Color", "14D 11D 10D", "Color")]
+    [InlineData("2S 3D 2H", "Pair", "14S 13H 11D", "HighCard")]
+    [InlineData("5S 5H 2D", "Pair", "4S 14D 4H", "Pair")]
+    [InlineData("9C 8H 9H", "Pair", "9S 5H 9D", "Pair")]
+    [InlineData("14S 4H 2D", "HighCard", "13S 12H 10D", "HighCard")]
+    [InlineData("14S 12H 3D", "HighCard", "14H 11S 10D", "HighCard")]
+    [InlineData("14S 12H 3D", "HighCard", "14H 2S 12D", "HighCard")]
+    public void HandRankingTrailPureSequenceSequenceColourPairHighCard(string better, string betterName, string worse, string worseName)
+    {
+        BiteValue high = Hand(better);
+        BiteValue low = Hand(worse);
+        Assert.Equal(betterName, high.biteName);
+        Assert.Equal(worseName, low.biteName);
+        Assert.True(high.biteValue > low.biteValue, better + " " + high.biteValue + " <= " + worse + " " + low.biteValue);
+    }
+
+    /// <summary>The main scene in-process, with me at seat 1 and the others at the given seats.</summary>
+    private static void Table(params (string id, int seat, bool playing)[] others)
+    {
+        Engine.LoadScene("main");
+        GameManager manager = GameManager.Instance;
+        manager.iam = new PlayerStructure("me", "Me", 1, 1, 30000, true, "1") { isPlaying = true };
+        manager.joinedPlayers["me"] = manager.iam;
+        foreach (var other in others)
+        {
+            manager.joinedPlayers[other.id] = new PlayerStructure(other.id, other.id, other.seat, other.seat, 30000, true, "1") { isPlaying = other.playing };
+        }
+        TableInfo.Instance.SetTableProperties();
+    }
+
+    [Fact]
+    public void TheWinnerIsTheBestHandAmongThosePlaying()
+    {
+        Table(("ann", 2, true), ("bob", 3, false), ("cat", 4, true));
+        Dictionary<string, BiteValue> hands = TableInfo.Instance.generatedHands;
+        hands["me"] = Hand("14S 13H 11D");
+        hands["ann"] = Hand("5S 5H 2D");
+        hands["bob"] = Hand("9S 9H 9D");
+        hands["cat"] = Hand("2C 3S 7H");
+        Assert.Equal(new[] { "ann" }, TableInfo.Instance.GetWinner().Keys);
+
+        hands["cat"] = Hand("5C 5D 2S");
+        Assert.Equal(new[] { "ann", "cat" }, TableInfo.Instance.GetWinner().Keys);
+    }
+
+    [Theory]
+    [InlineData(1, 4)]
+    [InlineData(2, 4)]
+    [InlineData(4, 5)]
+    [InlineData(5, 1)]
+    public void TheNextTurnGoesToTheNextSeatStillPlaying(int current, int next)
+    {
+        Table(("ann", 2, false), ("bob", 4, true), ("cat", 5, true));
+        Assert.Equal(next, GameManager.Instance.GetNextTurnUserPos(current));
+    }
+
+    /// <summary>
+    /// cat bets (blind or seen) and passes the turn to me; with packedBetween, bob bets and cat packs.
+    /// A blind player pays half a seen chaal, a seen player twice a blind one.
+    /// </summary>
+    [Theory]
+    [InlineData(true, false, false, 50f, 50f)]
+    [InlineData(true, true, false, 50f, 100f)]
+    [InlineData(false, false, false, 100f, 50f)]
+    [InlineData(false, true, false, 100f, 100f)]
+    [InlineData(true, false, true, 50f, 50f)]
+    [InlineData(false, true, true, 100f, 100f)]
+    public void TheChaalHalvesForABlindPlayerAndDoublesForASeenOne(bool betBlind, bool iHaveSeen, bool packedBetween, float bet, float myStake)
+    {
+        Table(("bob", 3, true), ("cat", 5, true));
+        UIManager1.Instance.gameview.ShowView();
+        if (iHaveSeen)
+        {
+            UIManager1.Instance.controlView.OnSee();
+        }
+        GameManager manager = GameManager.Instance;
+        if (packedBetween)
+        {
+            manager.OnGameMoveDataReceived(new MoveData("bob", "cat", bet, betBlind, false, false, false));
+            manager.OnGameMoveDataReceived(new MoveData("cat", "me", 0, false, true, false, false));
+        }
+        else
+        {
+            manager.OnGameMoveDataReceived(new MoveData("cat", "me", bet, betBlind, false, false, false));
+        }
+        Assert.Equal(myStake, manager.currentChaalAmount);
+        Assert.Equal("$" + myStake, UIManager1.Instance.controlView.challAmountText.text);
+    }
+
+    [Theory]
+    [InlineData(1, 3, 3)]
+    [InlineData(3, 1, 4)]
+    [InlineData(3, 5, 3)]
+    [InlineData(5, 1, 2)]
+    [InlineData(2, 1, 5)]
+    public void SeatsArePlacedRelativeToThePlayerAtTheBottom(int mySeat, int otherSeat, int shownAt)
+    {
+        Table();
+        Assert.Equal(shownAt, Utility.GetOtherPlayerPositionRelativeToMyPosition(mySeat, otherSeat));
+
+        GameManager manager = GameManager.Instance;
+        PlayerStructure me = manager.iam;
+        me.playerPosition = mySeat;
+        manager.iam = me;
+        manager.joinedPlayers["me"] = me;
+        manager.UpdatePlayerCustomData("other", new PlayerStructure("other", "Other", otherSeat, 0, 30000, true, "1"));
+        Assert.Equal(shownAt, manager.joinedPlayers["other"].playerLocalPosition);
+    }
+}
