@@ -1512,7 +1512,7 @@ public class GameManager : Singleton<GameManager> {
             if(moveData.playerId.Equals(iam.id))
             {
                 // After the show's chaal has reached the pot (PlayerSit.OnChal) and the hands were shown (ShowText).
-                CheckForWinner();
+                StartCoroutine(AfterSeconds(5.0f, CheckForWinner));
             }
 		}
 		else if (!moveData.isBlind && !moveData.isPack && !moveData.isTimeExpired && !moveData.isShow && moveData.isDummyMove)

@@ -577,12 +577,12 @@ public class PlayerSit : BaseView
         }
     }
     /// <summary>
-    /// Every occupied seat animates its own boot into the pot. With a boot of 10 and three players
-    /// seated, the pot grows by 30.
+    /// Every seat whose player is in this round animates its own boot into the pot. With a boot of 10
+    /// and three players playing, the pot grows by 30.
     /// </summary>
     public void OnCollectBootAmount()
     {
-        if (GameManager.Instance.joinedPlayers.ContainsKey(userID))
+        if (GameManager.Instance.GetIsPlaying(userID))
         {
             OnChal(TableInfo.Instance.BootAmount);
         }

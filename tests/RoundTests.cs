@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +54,14 @@ public class RoundTests : IDisposable
         WaitScreen(bob, "Round Starts In");
     }
 
+    /// <summary>The hand the screen shows for a player, rebuilt from its card names (Spade_14 is 14S).</summary>
+    private static BiteValue Shown(string screen, string player)
+    {
+        MatchCollection cards = Regex.Matches(screen, "\\n" + player + "/(.)[a-z]+_(\\d+)\\(Clone\\)");
+        Assert.Equal(3, cards.Count);
+        return Hand(string.Join(" ", cards.Select(m => m.Groups[2].Value + m.Groups[1].Value)));
+    }
+
     private const string MyTurn = "seat1/userView/mainUserTurnAnimationView: (sprite Turn)";
 
     [Fact]
@@ -59,7 +69,7 @@ public class RoundTests : IDisposable
     {
         string annPrefs = Harness.TempFile("prefs.json");
         string annHas;
-        Game ann = Guest("Ann", annPrefs);
+        using (Game ann = Guest("Ann", annPrefs))
         using (Game bob = Guest("Bob", Harness.TempFile("prefs.json")))
         {
             SitDown(ann, bob);
@@ -99,19 +109,19 @@ public class RoundTests : IDisposable
             Assert.Contains("Ann/", bobSees);
             Assert.Contains("Bob/", bobSees);
 
-            // Pot 300: each paid 150, the winner has 30150 and the other 29850.
+            // The better of the shown hands (Ann's on a tie: Bob asked) takes the pot of 300: each paid 150.
             bool bobWon = bobSees.Contains("seat1/userView/mainUserWinAnimation: (sprite Win)");
+            Assert.Equal(Shown(bobSees, "Bob").biteValue > Shown(bobSees, "Ann").biteValue, bobWon);
             annHas = bobWon ? "29850" : "30150";
             WaitScreen(bob, "seat1/userView/playerAmount: $" + (bobWon ? "30150" : "29850"));
             WaitScreen(ann, "seat1/userView/playerAmount: $" + annHas);
 
-            // The marker passes to Bob, who starts the next round.
+            // The marker passes to Bob, who starts the next round; Ann leaves before its boot.
             bobSees = WaitScreen(bob, "Round Starts In");
             Assert.Contains("seat1/userView/dabooView: (sprite Dabbo)", bobSees);
             WaitScreen(ann, "seat4/otherUserView/otherDabooView: (sprite Dabbo)");
             ann.Dispose();
         }
-        // Ann left before the next boot: her chips are the saved ones after a restart.
         using (Game again = Guest("Ann", annPrefs))
         {
             Assert.Contains("mainView/userMoney: " + annHas, again.Screen());
@@ -126,6 +136,7 @@ public class RoundTests : IDisposable
         {
             SitDown(ann, bob);
             WaitScreen(bob, MyTurn);
+            WaitScreen(ann, "seat4/otherUserView/userTurnAnimationView: (sprite Turn)");
             WaitScreen(ann, "seat4/otherUserView/otherPlayerName: Time Exp", 30);
             string annSees = WaitScreen(ann, "seat1/userView/playerAmount: $30050");
             Assert.Contains("seat1/userView/mainUserWinAnimation: (sprite Win)", annSees);
@@ -212,6 +223,26 @@ public class RoundTests : IDisposable
     {
         Table(("ann", 2, false), ("bob", 4, true), ("cat", 5, true));
         Assert.Equal(next, GameManager.Instance.GetNextTurnUserPos(current));
+    }
+
+    [Theory]
+    [InlineData(true, 100f, 29950f)]
+    [InlineData(false, 50f, 30000f)]
+    public void TheBootIsTakenOnlyFromThoseDealtIntoTheRound(bool iPlay, float pot, float myChips)
+    {
+        Table(("bob", 3, true), ("cat", 5, false));
+        GameManager manager = GameManager.Instance;
+        PlayerStructure me = manager.iam;
+        me.isPlaying = iPlay;
+        manager.iam = me;
+        manager.joinedPlayers["me"] = me;
+        manager.isIamJoinedInRoom = true;
+        UIManager1.Instance.gameview.ShowView();
+        UIManager1.Instance.gameview.SetJoinedPlayersSit(manager.joinedPlayers);
+        GameDelegate.RaiseOnCollectBootAmount();
+        Engine.Run(1.2f);
+        Assert.Equal(pot, TableInfo.Instance.GameAmount);
+        Assert.Equal(myChips, manager.iam.totalAmountHave);
     }
 
     /// <summary>
