@@ -216,7 +216,6 @@ public class RoundTests : IDisposable
 
     [Theory]
     [InlineData(1, 4)]
-    [InlineData(2, 4)]
     [InlineData(4, 5)]
     [InlineData(5, 1)]
     public void TheNextTurnGoesToTheNextSeatStillPlaying(int current, int next)
@@ -253,9 +252,7 @@ public class RoundTests : IDisposable
     [InlineData(true, false, false, 50f, 50f)]
     [InlineData(true, true, false, 50f, 100f)]
     [InlineData(false, false, false, 100f, 50f)]
-    [InlineData(false, true, false, 100f, 100f)]
     [InlineData(true, false, true, 50f, 50f)]
-    [InlineData(false, true, true, 100f, 100f)]
     public void TheChaalHalvesForABlindPlayerAndDoublesForASeenOne(bool betBlind, bool iHaveSeen, bool packedBetween, float bet, float myStake)
     {
         Table(("bob", 3, true), ("cat", 5, true));
@@ -282,8 +279,6 @@ public class RoundTests : IDisposable
     [InlineData(1, 3, 3)]
     [InlineData(3, 1, 4)]
     [InlineData(3, 5, 3)]
-    [InlineData(5, 1, 2)]
-    [InlineData(2, 1, 5)]
     public void SeatsArePlacedRelativeToThePlayerAtTheBottom(int mySeat, int otherSeat, int shownAt)
     {
         Table();

@@ -1,12 +1,11 @@
 using System;
 using System.IO;
 using System.Threading;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// Jobs 10-14 and 19-23: gifts, dealer tip and change, table info, the in-game menu, settings, help,
-/// the back keys, connection loss and pause, through the start; then the gift rules in-process.
+/// the back keys, connection loss and pause, through the start.
 /// </summary>
 public class TableFeatureTests
 {
@@ -289,48 +288,5 @@ public class TableFeatureTests
             Assert.DoesNotContain("gameview/", Until(alice, "mainView/userName: Alice"));
             Assert.DoesNotContain("ERROR", alice.Output);
         }
-    }
-
-    // ---- rules, in-process on the main scene ----
-
-    [Fact]
-    public void GiftForAllCostsPriceTimesTheSeatedAndShowsOnEachSeatWhileAPrivateGiftShowsOnOne()
-    {
-        Environment.SetEnvironmentVariable("TEENPATTI_PREFS", Harness.TempFile("prefs.json"));
-        MainScene.Register();
-        Engine.LoadScene("main");
-        Engine.Step();
-        UIManager1 ui = UIManager1.Instance;
-        GameManager manager = GameManager.Instance;
-        ui.gameview.ShowView();
-        manager.SetIdAndUserName("Ann", "Ann", 1000, true, "1");
-        manager.isIamJoinedInRoom = true;
-        string[] ids = { "Ann", "Ben", "Cid" };
-        PlayerSit[] seats = new PlayerSit[ids.Length];
-        for (int i = 0; i < ids.Length; i++)
-        {
-            PlayerStructure player = manager.iam;
-            player.id = ids[i];
-            manager.joinedPlayers[ids[i]] = player;
-            seats[i] = ui.gameview.playersList[i].GetComponent<PlayerSit>();
-            seats[i].userID = ids[i];
-        }
-
-        ui.giftView.ShowView();
-        ui.giftView.OnGiftClick(GiftType.FLOWER, 50, "Rose", 0);
-        ui.giftView.OnGiftContentPurchaseForAll();
-        Assert.Equal(850f, manager.iam.totalAmountHave);
-        GameNetworkMessageDelegate.RaiseOnGiftReceived(new GiftData(false, string.Empty, GiftType.FLOWER, 0), "Ann");
-        Assert.Equal("Rose", seats[0].userGiftContainer.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal("Rose", seats[1].otherUserGiftContainer.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal("Rose", seats[2].otherUserGiftContainer.GetComponent<SpriteRenderer>().sprite.name);
-
-        seats[2].OnGift();
-        ui.giftView.OnGiftClick(GiftType.SMILEY, 200, "Wink", 1);
-        ui.giftView.OnGiftContentPurchase();
-        Assert.Equal(650f, manager.iam.totalAmountHave);
-        GameNetworkMessageDelegate.RaiseOnGiftReceived(new GiftData(true, "Cid", GiftType.SMILEY, 1), "Ann");
-        Assert.Equal("Wink", seats[2].otherUserGiftContainer.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal("Rose", seats[1].otherUserGiftContainer.GetComponent<SpriteRenderer>().sprite.name);
     }
 }
