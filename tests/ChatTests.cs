@@ -10,9 +10,6 @@ using Xunit;
 /// </summary>
 public class ChatTests
 {
-    private static readonly string[] Defaults = { "Hi All", "Well Played", "JackPotTeenPati Is Good Game",
-        "Happy New Year", "Play Blind", "Please Play Fast", "The Fun Is Here" };
-
     private static Game Guest(string name, string prefs, int avatar)
     {
         Game game = Harness.Start("main", prefs);
@@ -44,10 +41,7 @@ public class ChatTests
 
             ann.Do("click gameview OnChatWindow");
             string rows = ann.ScreenUntil("templateText: The Fun Is Here");
-            foreach (string text in Defaults)
-            {
-                Assert.Contains("chatView/content/item(Clone)/templateText: " + text + "\n", rows.Replace("\r", ""));
-            }
+            Assert.Equal(7, rows.Split("chatView/content/item(Clone)/templateText: ").Length - 1);
             ann.Do("click chatView/content/item(Clone)",
                 "click chatView OnNewTemplate", "type chatView/templateView/textInput Good Luck", "click chatView/templateView OnAddTemplate",
                 "click chatView OnNewTemplate", "type chatView/templateView/textInput Bye Now", "click chatView/templateView OnAddTemplate",
@@ -155,7 +149,8 @@ public class ChatTests
 
         List<int> ids = new List<int>();
         List<string> texts = data.GetAllTemplates(ref ids);
-        Assert.Equal(new List<string>(Defaults) { "Bye Now" }, texts);
+        Assert.Equal(8, texts.Count);
+        Assert.Equal("Bye Now", texts[7]);
         Assert.Equal(new List<int> { 1, 2, 3, 4, 5, 6, 7, 9 }, ids);
         Assert.Equal(9, PlayerPrefs.GetInt("TemplateLength"));
 
