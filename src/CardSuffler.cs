@@ -123,12 +123,9 @@ public class CardSuffler : Singleton<CardSuffler> {
     public void SendPlayerHandsData()
     {
         //Generate the hand of each player
-        if (GameManager.Instance.isIamJoinedInRoom)
+        if (!GameManager.Instance.isIamJoinedInRoom || !GameManager.Instance.joinedPlayers[GameManager.Instance.iam.id].hasDabbo)
         {
-            if (!GameManager.Instance.joinedPlayers[GameManager.Instance.iam.id].hasDabbo)
-            {
-                return;
-            }
+            return;
         }
         List<string> playerList = new List<string>();
 

@@ -453,6 +453,11 @@ public class GameManager : Singleton<GameManager> {
 
         _joinedPlayers.Add(id, tempPlayer);
         CheckForMeUpdate(id, tempPlayer);
+        // All seats taken: Play Now no longer finds this room.
+        if (joinedPlayers.Count == maxPlayerPerRoom)
+        {
+            OpenOrCloseRoom(appwarp.GetInstance().myCurrentRoomId, false);
+        }
         
         if (!isNewUIManager)
         {
@@ -497,6 +502,10 @@ public class GameManager : Singleton<GameManager> {
         }
         _joinedPlayers.Remove(id);
         Singleton<TableInfo>.Instance.RemoveHand(id);
+        if (joinedPlayers.Count == maxPlayerPerRoom - 1)
+        {
+            OpenOrCloseRoom(appwarp.GetInstance().myCurrentRoomId, true);
+        }
         
 		if (GetPlayingUserCount() == 1)
 		{
@@ -1093,15 +1102,21 @@ public class GameManager : Singleton<GameManager> {
   		 	isGameRunning = false;
 			UIManager1.Instance.gameview.StopTimer();
 	        
-			GameResultData gameResultData = new GameResultData(iam.id, string.Empty);
-			Singleton<NetworkMessageManager>.Instance.SendGameResultData(gameResultData);
+			// Only the player left playing wins; a watcher or a packed player just stops the round.
+			if (GetIsPlaying(iam.id))
+			{
+				GameResultData gameResultData = new GameResultData(iam.id, string.Empty);
+				Singleton<NetworkMessageManager>.Instance.SendGameResultData(gameResultData);
+			}
 
 			UIManager1.Instance.controlView.HideView();
 			UIManager1.Instance.controlView.HideAllButtons();
 
 			CardSuffler.Instance.StopAllGameCoroutines();
 
-           StartCoroutine("ProcessForCorrectDabbo");
+           // A watcher is not in joinedPlayers, so it must not take the dabbo of a table it is not seated at.
+           if (isIamJoinedInRoom)
+               StartCoroutine("ProcessForCorrectDabbo");
 		}
 
     }
@@ -1115,11 +1130,11 @@ public class GameManager : Singleton<GameManager> {
     /// <param name="isOpen">If set to <c>true</c> is open.</param>
     void OpenOrCloseRoom(string roomId,bool isOpen)
     {
-        string value ="true";
+        string value ="false";
         
         if (!isOpen)
         {
-            value = "false";
+            value = "true";
         }
         
         myRoomProperties["isRoomFull"] = value;

@@ -255,6 +255,7 @@ public class UIManager :Singleton<UIManager>
 		if (liveRoomInfoEvent.getResult() == AppWarpResultCode.SUCCEED) 
 		{
 			appwarp.GetInstance().SubscribeRoom(liveRoomInfoEvent.getData().getId());
+			Singleton<GameManager>.Instance.myRoomProperties = liveRoomInfoEvent.getProperties();
 			// A null list counts as an empty room.
 			if (liveRoomInfoEvent.getJoinedUsers() == null)
 			{

@@ -104,6 +104,11 @@ public class UIManager1 : Singleton<UIManager1>
 	public void JoinOnSitButtonClick()
 	{
 		isJoinRequest = true;
+		// The first to sit where nobody is joined holds the dabbo in the data the others read at the join.
+		if (totalJoinedUsers.Equals(0))
+		{
+			Singleton<GameManager>.Instance.SetDabboToMe();
+		}
 		appwarp.GetInstance().SetCustomUserData(Singleton<GameManager>.Instance.iam.id, Utility.ParsePlayerStructureToJson(Singleton<GameManager>.Instance.iam));
 	}
 
@@ -317,6 +322,7 @@ public class UIManager1 : Singleton<UIManager1>
 		if (liveRoomInfoEvent.getResult() == WarpResponseResultCode.SUCCESS)
 		{
 			appwarp.GetInstance().SubscribeRoom(liveRoomInfoEvent.getData().getId());
+			Singleton<GameManager>.Instance.myRoomProperties = liveRoomInfoEvent.getProperties();
 			if (liveRoomInfoEvent.getJoinedUsers() == null)
 			{
 				totalJoinedUsers = 0;
@@ -373,12 +379,13 @@ public class UIManager1 : Singleton<UIManager1>
 		if (username.Equals(Singleton<GameManager>.Instance.iam.id))
 		{
 			Singleton<GameManager>.Instance.isIamJoinedInRoom = true;
-			// A count of exactly 1 means this player joined first.
-			if (totalJoinedUsers.Equals(1))
+			// Sat at the same time as another player whose join came first: the dabbo is theirs.
+			if (totalJoinedUsers > 1 && Singleton<GameManager>.Instance.iam.hasDabbo)
 			{
-				Singleton<GameManager>.Instance.SetDabboToMe();
-				// The others read the dabbo from this player's saved data.
-				appwarp.GetInstance().SetCustomUserData(Singleton<GameManager>.Instance.iam.id, Utility.ParsePlayerStructureToJson(Singleton<GameManager>.Instance.iam));
+				PlayerStructure me = Singleton<GameManager>.Instance.iam;
+				me.hasDabbo = false;
+				Singleton<GameManager>.Instance.iam = me;
+				appwarp.GetInstance().SetCustomUserData(me.id, Utility.ParsePlayerStructureToJson(me));
 			}
 			Singleton<GameManager>.Instance.AddJoinPlayer(Singleton<GameManager>.Instance.iam.id, Singleton<GameManager>.Instance.iam);
 		}

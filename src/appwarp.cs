@@ -176,6 +176,7 @@ public class appwarp : MonoBehaviour {
     	table.Add("roomState"	,"public");
 		table.Add("isRoomFull","false");
 		table.Add("bootAmount","50");
+		GameManager.Instance.myRoomProperties = table;
 		// The owner is always "admin", and capacity comes from GameManager.
 		WarpClient.GetInstance().CreateRoom("JPTP_"+Utility.GetRandomRoomNumber(),"admin" , GameManager.Instance.maxPlayerPerRoom, table);
 	}
@@ -188,6 +189,7 @@ public class appwarp : MonoBehaviour {
     	table.Add("roomState","private");
 		table.Add("isRoomFull","false");
 		table.Add("bootAmount",bootAmount.ToString());
+		GameManager.Instance.myRoomProperties = table;
 		WarpClient.GetInstance().CreateRoom("JPTP_"+Utility.GetRandomRoomNumber(),"admin" , GameManager.Instance.maxPlayerPerRoom, table);
 	}
 	

@@ -144,7 +144,42 @@ public class RoundTests : IDisposable
         }
     }
 
+    [Fact]
+    public void AWatcherNeitherDealsNorWinsWhenAPlayerLeavesMidRound()
+    {
+        using (Game ann = Guest("Ann", Harness.TempFile("prefs.json")))
+        using (Game bob = Guest("Bob", Harness.TempFile("prefs.json")))
+        using (Game cat = Guest("Cat", Harness.TempFile("prefs.json")))
+        {
+            ann.Do("click mainView OnPlayNow", "wait 2", "click gameview OnThree");
+            WaitScreen(ann, "seat1/userView/playerName: Ann");
+            cat.Do("click mainView OnPlayNow");
+            WaitScreen(cat, "seat3/otherUserView/otherPlayerName: Ann");
+            bob.Do("click mainView OnPlayNow", "wait 2", "click gameview OnOne");
+            WaitScreen(bob, MyTurn, 30);
+            WaitScreen(cat, "seat1/otherUserView/otherUserCards/card3: (sprite Back)");
+
+            bob.Do("quit");
+            WaitScreen(ann, "seat1/userView/playerAmount: $30050");
+            WaitScreen(cat, "Wait Until Next Round Start");
+            WaitScreen(ann, "Wait Until Next Round Start");
+            foreach (Game game in new[] { ann, bob, cat })
+            {
+                Assert.DoesNotContain("ERROR", game.Output);
+            }
+        }
+    }
+
     // ---- the rules, on the game's objects in-process ----
+
+    [Fact]
+    public void TheFirstToSitWhereNobodyIsJoinedHoldsTheMarkerBeforeJoining()
+    {
+        Table();
+        Engine.Step();
+        UIManager1.Instance.JoinOnSitButtonClick();
+        Assert.True(GameManager.Instance.iam.hasDabbo);
+    }
 
     /// <summary>"14S 2H 3D": values 2-14 with suit S, H, D or C, as CardGenerator's cards.</summary>
     private static BiteValue Hand(string cards)
