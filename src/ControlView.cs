@@ -262,11 +262,12 @@ public class ControlView : BaseView
     }
 
     /// <summary>
-    /// Clamps to the range 1 to MaxChal. With MaxChal 100, doubling 80 gives 100.
+    /// Clamps to the range 1 to MaxChal, and to the player's chips. With MaxChal 100, doubling 80
+    /// gives 100.
     /// </summary>
     void SetChaalAmount(float chaalAmount)
     {
-        Singleton<GameManager>.Instance.currentChaalAmount = Mathf.Clamp(chaalAmount, 1, Singleton<TableInfo>.Instance.MaxChal);
+        Singleton<GameManager>.Instance.currentChaalAmount = Mathf.Clamp(chaalAmount, 1, Mathf.Min(Singleton<TableInfo>.Instance.MaxChal, Singleton<GameManager>.Instance.iam.totalAmountHave));
         challAmountText.text = "$" + Singleton<GameManager>.Instance.currentChaalAmount.ToString();
     }
 

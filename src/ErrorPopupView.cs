@@ -29,6 +29,8 @@ public class ErrorPopupView : BaseView
 
     public void ShowView(string heading, string message)
     {
+        // A hide still waiting from an earlier HideView would close this popup.
+        StopAllCoroutines();
         thisAnimation.Stop();
         thisAnimation[Literals.PROGRESS_POPUP].speed = 1;
         thisAnimation[Literals.PROGRESS_POPUP].time = 0.0f;

@@ -523,7 +523,8 @@ public class FacebookManager : Singleton<FacebookManager> {
 	
 	void OnLoginComplete(FBResult result)
 	{
-		if(CheckFBResult(result))
+		// A cancelled login carries no error but leaves no session.
+		if(CheckFBResult(result) && FB.IsLoggedIn)
 		{
 			message += "\n NativeUnity(isLoggedIn) : " + FB.IsLoggedIn;
 			message += "\n NativeUnity(error) : " + result.Error;

@@ -180,7 +180,7 @@ public class FriendRequestView : BaseView {
         {
             if (listItems[i] == null)
             {
-                listItems.RemoveAt(i);
+                listItems.RemoveAt(i--);
             }
         }
         for (int j = 0; j < listItems.Count; j++ )

@@ -53,9 +53,8 @@ public class GuestRegistrationView : BaseView
         Singleton<UIManager1>.Instance.mainView.userMoney.text = Singleton<GameManager>.Instance.iam.totalAmountHave.ToString();
         Singleton<UIManager1>.Instance.mainView.userName.text = Singleton<GameManager>.Instance.iam.name.ToString();
         Singleton<UIManager1>.Instance.mainView.userFbId.text = Singleton<GameManager>.Instance.iam.id.ToString();
-        // This index is not clamped. profilePictureID must parse as an integer from 1 to
-        // pictureSprites.Length.
-        int index = int.Parse(Singleton<GameManager>.Instance.iam.profilePictureID) - 1;
+        // Clamped as in the previews, so an ID outside 1..pictureSprites.Length stays inside the array.
+        int index = Mathf.Clamp(int.Parse(Singleton<GameManager>.Instance.iam.profilePictureID) - 1, 0, Singleton<GameManager>.Instance.pictureSprites.Length - 1);
         Singleton<UIManager1>.Instance.mainView.userImgSpriteRenderer.sprite = Singleton<GameManager>.Instance.pictureSprites[index];
         // Raised only after the main view's labels and avatar are filled.
         GameDelegate.RaiseOnLoginToNetwork(false);

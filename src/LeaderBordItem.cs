@@ -78,15 +78,19 @@ public class LeaderBordItem : MonoBehaviour
         yield return www;
 
         Sprite sprite = new Sprite();
-        // Cuts a 170x170 region from the texture's bottom-left corner at 23 pixels per unit, about
-        // 7.4 units wide. The texture must be at least 170 pixels each way.
-        sprite = Sprite.Create(www.texture, new Rect(0, 0, 170, 170), new Vector2(.5f, .5f), 23);
+        // A failed download keeps the row's current picture and caches nothing.
+        if (string.IsNullOrEmpty(www.error))
+        {
+            // Cuts a 170x170 region from the texture's bottom-left corner at 23 pixels per unit, about
+            // 7.4 units wide. The texture must be at least 170 pixels each way.
+            sprite = Sprite.Create(www.texture, new Rect(0, 0, 170, 170), new Vector2(.5f, .5f), 23);
 
-        // Dictionary.Add throws if the id is already present, as when two rows for one id download
-        // at the same time.
-        Singleton<UIManager1>.Instance.leaderView.userImages.Add(userFBID, sprite);
+            // Dictionary.Add throws if the id is already present, as when two rows for one id download
+            // at the same time.
+            Singleton<UIManager1>.Instance.leaderView.userImages.Add(userFBID, sprite);
 
-        userSprite.sprite = sprite;
+            userSprite.sprite = sprite;
+        }
         userSprite.gameObject.SetActive(true);
         loadingImage.SetActive(false);
     }

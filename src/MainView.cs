@@ -182,9 +182,13 @@ public class MainView : BaseView
         yield return www;
 
         Sprite sprite = new Sprite();
-        sprite = Sprite.Create(www.texture, new Rect(0, 0, 170, 170), new Vector2(.5f, .5f), 23);
+        // A failed download keeps the current picture.
+        if (string.IsNullOrEmpty(www.error))
+        {
+            sprite = Sprite.Create(www.texture, new Rect(0, 0, 170, 170), new Vector2(.5f, .5f), 23);
 
-        userImgSpriteRenderer.sprite = sprite;
+            userImgSpriteRenderer.sprite = sprite;
+        }
 
         Singleton<UIManager1>.Instance.popupInfoView.HideView();
     }

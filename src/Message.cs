@@ -29,7 +29,9 @@ public class Message : BaseView
 
     public void ShowView(string heading, string message)
     {
-        // Stopping and rewinding to 0 restarts the opening from the start, even during a close.
+        // Stopping and rewinding to 0 restarts the opening from the start, even during a close, and
+        // a hide still waiting from an earlier close no longer closes this one.
+        StopAllCoroutines();
         thisAnimation.Stop();
         thisAnimation[Literals.PROGRESS_POPUP].speed = 1f;
         thisAnimation[Literals.PROGRESS_POPUP].time = 0;

@@ -31,6 +31,8 @@ public class MessagePopup : BaseView {
 	public void ShowView(string message)
 	{
 		isVisible = true;
+		// A hide still waiting from an earlier HideView would close this message.
+		StopAllCoroutines ();
 		thisAnimation.Stop ();
 		thisAnimation [Literals.PROGRESS_POPUP].speed = 1f;
 		thisAnimation [Literals.PROGRESS_POPUP].time = 0;

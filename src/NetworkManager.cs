@@ -76,7 +76,6 @@ public class NetworkManager : MonoBehaviour {
         PhotonNetwork.automaticallySyncScene = true;
 
         InitilizeTopMostParent();
-        CacheComponents();
 
         if (CheckAssignments() == false)
         {
@@ -84,6 +83,7 @@ public class NetworkManager : MonoBehaviour {
         }
         else
         {
+            CacheComponents();
             PhotonNetwork.playerName = playerName;
             ShowConnectionView();
         }
@@ -125,7 +125,7 @@ public class NetworkManager : MonoBehaviour {
     {
         if (!PhotonNetwork.connected)
         {
-            PhotonNetwork.ConnectUsingSettings("v1.0");
+            PhotonNetwork.ConnectUsingSettings("1.0");
         }
     }
 

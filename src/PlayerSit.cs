@@ -52,8 +52,12 @@ public class PlayerSit : BaseView
     {
         base.Start();
         // This is subscribed in Start rather than OnEnable and is not removed in OnDisable, so the
-        // seat still gets the leave event while it is disabled.
+        // seat still gets the leave event while it is disabled; it is removed when the seat is destroyed.
         GameDelegate.onleaveTheTable += this.OnLeaveTheTable;
+    }
+    void OnDestroy()
+    {
+        GameDelegate.onleaveTheTable -= this.OnLeaveTheTable;
     }
     public override void OnEnable()
     {

@@ -37,7 +37,9 @@ public class Popup : BaseView
     public void ShowView(string heading, string message)
     {
         isVisible = true;
-        // Stopping and rewinding lets a popup caught mid-hide restart forward from the beginning.
+        // Stopping and rewinding lets a popup caught mid-hide restart forward from the beginning,
+        // and the pending hide is dropped so it does not close the new one.
+        StopAllCoroutines();
         thisAnimation.Stop();
         thisAnimation[Literals.PROGRESS_POPUP].speed = 1f;
         thisAnimation[Literals.PROGRESS_POPUP].time = 0f;

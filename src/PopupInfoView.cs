@@ -14,6 +14,8 @@ public class PopupInfoView : BaseView
 
     public void ShowView(string message, float time = 0)
     {
+        // An earlier timer must not hide this message.
+        StopCoroutine("_ProcessHidePopupInfo");
         messageLabel.text = message;
         base.ShowView();
         if (time > 0)

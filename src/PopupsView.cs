@@ -39,11 +39,12 @@ public class PopupsView : BaseView
     }
     public void ShowMessagePopup(string message,bool isAutoClose = true)
     {
+        // The timer of an earlier message must not hide this one.
+        StopCoroutine("AutoCloseMessagePopup");
         messagePopup.ShowView(message);
         if (isAutoClose)
         {
-            // Each call starts its own 3-second timer, and none is cancelled. A timer from an
-            // earlier message also hides a later one when it fires.
+            // Each auto-close message starts its own 3-second timer.
             StartCoroutine("AutoCloseMessagePopup");
         }
     }

@@ -59,10 +59,9 @@ public class PrivateTableView : BaseView
     }
     void OnEnable()
     {
-        // Until the slider moves, BootAmount is 0, which is not in bootAmounts. TableLimit and
-        // MaxBet keep their values from the last time the view was open.
-        BootAmount = 0;
+        // The slider starts at 0, so the boot, table limit and max bet are those of the first choice.
         progressBar.Value = 0;
+        OnSlide();
     }
     void Update()
     {

@@ -14,8 +14,10 @@ public class StorageApi : Singleton<StorageApi>
     internal bool isErrorWhileGettingFriends;
     private ServiceAPI dbApi;
     private StorageService storageDB;
-    internal bool isWaitingForUserExistRequest;
-    internal bool isWaitingForUpdateExistRequest;
+    // Cleared by the callbacks after they set the response; volatile, as they may run on another thread.
+    internal volatile bool isWaitingForUserExistRequest;
+    internal volatile bool isWaitingForUpdateExistRequest;
+    internal volatile bool isUpdatingAmount;
     internal string requestResponse;
     internal string updateResponse;
     // Use this for initialization
@@ -66,6 +68,10 @@ public class StorageApi : Singleton<StorageApi>
 
     public IEnumerator UpdateValue(string fbID, long amount)
     {
+        // One amount update at a time, until its write is answered, so the next reads the new amount.
+        while (this.isUpdatingAmount)
+            yield return 0;
+        this.isUpdatingAmount = true;
         this.updateResponse = string.Empty;
         this.isWaitingForUpdateExistRequest = true;
         this.storageDB.FindDocumentByKeyValue(Literals.DB_NAME, Literals.DB_COLLECTION, Literals.FB_ID, fbID, new UserExistCallBack1());
@@ -81,6 +87,7 @@ public class StorageApi : Singleton<StorageApi>
         }
         else
         {
+            this.isUpdatingAmount = false;
             StorageApiDelegates.RaiseErrorOnStorageOperation(this.updateResponse);
         }
         Debug.Log(this.updateResponse);
@@ -162,7 +169,6 @@ public class UserExistCallBack : App42CallBack
 {
     public void OnSuccess(object response)
     {
-        StorageApi.Instance.isWaitingForUserExistRequest = false;
         Storage storageObj = (Storage)response;
         IList<Storage.JSONDocument> jsonDocList = storageObj.GetJsonDocList();
         if (jsonDocList.Count > 0)
@@ -176,10 +182,10 @@ public class UserExistCallBack : App42CallBack
         {
             StorageApi.Instance.requestResponse = "NotExist";
         }
+        StorageApi.Instance.isWaitingForUserExistRequest = false;
     }
     public void OnException(System.Exception e)
     {
-        StorageApi.Instance.isWaitingForUserExistRequest = false;
         try
         {
 
@@ -187,6 +193,7 @@ public class UserExistCallBack : App42CallBack
             if (ex != null)
             {
                 StorageApi.Instance.requestResponse = "NotExist";
+                StorageApi.Instance.isWaitingForUserExistRequest = false;
                 return;
             }
         }
@@ -194,6 +201,7 @@ public class UserExistCallBack : App42CallBack
         {
             StorageApiDelegates.RaiseErrorOnRetrivingFriends("Network Error");
         }
+        StorageApi.Instance.isWaitingForUserExistRequest = false;
         Debug.Log(e);
     }
 }
@@ -201,14 +209,14 @@ public class UserExistCallBack1 : App42CallBack
 {
     public void OnSuccess(object response)
     {
-        StorageApi.Instance.isWaitingForUpdateExistRequest = false;
         IList<Storage.JSONDocument> jsonDocList = ((Storage)response).GetJsonDocList();
         StorageApi.Instance.updateResponse = jsonDocList.Count > 0 ? jsonDocList[0].GetJsonDoc() : "NotExist";
+        StorageApi.Instance.isWaitingForUpdateExistRequest = false;
     }
     public void OnException(System.Exception e)
     {
-        StorageApi.Instance.isWaitingForUpdateExistRequest = false;
         StorageApi.Instance.updateResponse = "NotExist";
+        StorageApi.Instance.isWaitingForUpdateExistRequest = false;
         Debug.Log(e);
     }
 }
@@ -230,6 +238,8 @@ public class StorageQueryResponse : App42CallBack
     public void OnException(System.Exception e)
     {
         Debug.Log("Error" + e);
+        UIManager1.Instance.popupsView.HideProgressPopup();
+        StorageApiDelegates.RaiseErrorOnStorageOperation(e.Message);
     }
 }
 public class AllFriendsCallBack : App42CallBack
@@ -331,6 +341,7 @@ public class UpdateCallBack : App42CallBack
 {
     public void OnSuccess(object response)
     {
+        StorageApi.Instance.isUpdatingAmount = false;
         Storage storageObj = (Storage)response;
         IList<Storage.JSONDocument> jsonDocList = storageObj.GetJsonDocList();
         for (int i = 0; i < jsonDocList.Count; i++)
@@ -341,7 +352,9 @@ public class UpdateCallBack : App42CallBack
     }
     public void OnException(System.Exception e)
     {
+        StorageApi.Instance.isUpdatingAmount = false;
         App42Log.Console("Exception : " + e);
+        StorageApiDelegates.RaiseErrorOnStorageOperation(e.Message);
     }
 }
  

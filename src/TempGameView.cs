@@ -181,6 +181,8 @@ public class TempGameView : BaseView
 	public void RemovePlayerFromSit(int seatIndex)
 	{
 			Dictionary<string,object> eachPlayer = completePlayersList[seatIndex];
+			GameObject sitButton = eachPlayer["sitButton"] as GameObject;
+			sitButton.SetActive(true);
 			tk2dTextMesh playerName = eachPlayer["name"] as tk2dTextMesh;
 			playerName.text = "unknown";
 	}

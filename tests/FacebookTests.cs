@@ -79,7 +79,11 @@ public class FacebookTests
         using (Game asha = SignIn("Asha", Harness.TempFile("storage.json")))
         {
             asha.ScreenUntil("userMoney: 300000");
-            asha.Do("click mainView OnVIP", "slide privateTableView/progressBar 0.75");
+            // Before the slider moves, the view offers the first boot.
+            asha.Do("click mainView OnVIP");
+            string offered = asha.ScreenUntil("privateTableView/bootAmountText: 2\n");
+            Assert.Contains("privateTableView/maxBetText: 256", offered);
+            asha.Do("slide privateTableView/progressBar 0.75");
             Assert.Contains("privateTableView/bootAmountText: 2000", asha.Screen());
             asha.Do("click privateTableView OnCreateTable", "wait 2", "click gameview OnTableState");
             asha.ScreenUntil("tableStateView/bootAmountText: On this table boot amount is 2000");
@@ -142,7 +146,8 @@ public class FacebookTests
             guest.ScreenUntil("mainView/userName: Gus");
             guest.Do("click mainView OnVIP");
             guest.ScreenUntil("messageLabel: To create private table please login with your facebook account.");
-            guest.Do("click mainView OnLeaderBord");
+            // Closed, then another message at once: the first one's pending close leaves it up.
+            guest.Do("click messageView/messagePopup OnClose", "click mainView OnLeaderBord", "wait 1");
             string screen = guest.ScreenUntil("messageLabel: For leaderbord you have to login with facebook.");
             Assert.DoesNotContain("privateTableView", screen);
             Assert.DoesNotContain("leaderView", screen);

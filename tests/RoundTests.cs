@@ -310,6 +310,18 @@ public class RoundTests : IDisposable
         Assert.Equal("$" + myStake, UIManager1.Instance.controlView.challAmountText.text);
     }
 
+    [Fact]
+    public void PlusRaisesTheChaalNoHigherThanThePlayersChips()
+    {
+        Table(("bob", 3, true));
+        UIManager1.Instance.gameview.ShowView();
+        GameManager.Instance.SetMyAmount(150);
+        UIManager1.Instance.controlView.OnSee();
+        UIManager1.Instance.controlView.OnPlusChal();
+        Assert.Equal(150f, GameManager.Instance.currentChaalAmount);
+        Assert.Equal("$150", UIManager1.Instance.controlView.challAmountText.text);
+    }
+
     [Theory]
     [InlineData(1, 3, 3)]
     [InlineData(3, 1, 4)]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -270,6 +271,22 @@ public class TableFeatureTests
             string screen = Until(alice, "Waiting for connection..", true);
             Assert.Contains("seat1/userView/playerName: Alice", screen);
         }
+    }
+
+    [Fact]
+    public void TheProgressPopupShownAgainWhileItsHideIsPendingStaysUp()
+    {
+        Engine.RegisterScene("table tests: popup", () => Autofill.Fill(new GameObject("progressPopup").AddComponent<Popup>().gameObject));
+        Engine.LoadScene("table tests: popup");
+        Popup popup = UnityEngine.Object.FindObjectOfType<Popup>();
+        popup.ShowView("Please wait", "Connecting...");
+        Engine.Run(1);
+        popup.HideView();
+        Engine.Step();
+        popup.ShowView("Please wait", "Waiting for connection..");
+        Engine.Run(1);
+        Assert.True(popup.isVisible && popup.gameObject.activeSelf);
+        Assert.Equal("Waiting for connection..", popup.messageLabel.text);
     }
 
     [Fact]
