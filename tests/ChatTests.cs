@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6, 7 and 8: public chat with templates, private messages and player info, through the
+/// Public chat with templates, private messages and player info, through the
 /// start with guests seated at one table; then the template and history rules they rest on.
 /// </summary>
 public class ChatTests

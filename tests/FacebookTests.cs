@@ -3,7 +3,7 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// The Facebook jobs: accounts of the sign-in stand-in, chips in the shared storage file.
+/// Facebook sign-in and what it opens: accounts of the sign-in stand-in, chips in shared storage.
 /// </summary>
 public class FacebookTests
 {

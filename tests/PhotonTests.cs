@@ -1,4 +1,4 @@
-// Jobs 25 and 26, the Photon prototype: two game processes of the start (`photon`) meet in one room.
+// The Photon prototype: two game processes of the start (`photon`) meet in one room.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +35,7 @@ public class PhotonTests
     }
 
     [Fact]
-    public void Job25_TwoPlayersMeetInARoomAndTheMasterDealsBoth()
+    public void TwoPlayersMeetInARoomAndTheMasterDealsBoth()
     {
         using Game pia = Player("Pia");
         pia.WaitFor("Room created");
@@ -50,7 +50,7 @@ public class PhotonTests
     }
 
     [Fact]
-    public void Job26_HelperScripts()
+    public void HelperScripts()
     {
         TimeKeeper keeper = new TimeKeeper(100);
         Assert.False(keeper.ShouldExecute);

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 and 5 (a round, time out) through the start, and the rules a round rests on, in-process.
+/// A round and a time out through the start, and the rules a round rests on, in-process.
 /// </summary>
 public class RoundTests : IDisposable
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10-14 and 19-23: gifts, dealer tip and change, table info, the in-game menu, settings, help,
+/// Gifts, dealer tip and change, table info, the in-game menu, settings, help,
 /// the back keys, connection loss and pause, through the start.
 /// </summary>
 public class TableFeatureTests
