@@ -114,7 +114,7 @@ public class CardGenerator : Base
 
     private void GenerateNewBite(string name, Vector3 pos1)
     {
-        var go = GameObject.Instantiate(bite) as GameObject;
+        var go = GameObject.Instantiate(bite);
         generatedBites.Add(go.transform);
         go.transform.position = pos1;
         go.name = name;
@@ -127,7 +127,7 @@ public class CardGenerator : Base
 
     public GameObject GetBite(List<int> cards, Vector3 pos1, string name)
     {
-        var go = GameObject.Instantiate(bite) as GameObject;
+        var go = GameObject.Instantiate(bite);
         generatedBites.Add(go.transform);
         go.transform.position = pos1;
         go.name = name;

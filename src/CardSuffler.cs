@@ -149,7 +149,7 @@ public class CardSuffler : Singleton<CardSuffler> {
     public void SendTip(string tipSender, float tipAmount, Transform source)
     {
         dealerTips += tipAmount;
-        var tipObj = GameObject.Instantiate(tipBox) as GameObject;
+        var tipObj = GameObject.Instantiate(tipBox);
         tipObj.transform.parent = this.transform;
         tipObj.transform.position = source.position;
         tipObj.GetComponent<tk2dTextMesh>().text = "" + (long)tipAmount;
@@ -162,7 +162,7 @@ public class CardSuffler : Singleton<CardSuffler> {
 
     public void StartWinnerAmountAnimation(Transform target)
     {
-        var moneyObj = GameObject.Instantiate(tipBox) as GameObject;
+        var moneyObj = GameObject.Instantiate(tipBox);
         moneyObj.transform.parent = this.transform;
         moneyObj.transform.position = TableInfo.Instance.gameAmountView.transform.position;
         moneyObj.GetComponent<tk2dTextMesh>().text = "" + (long)(TableInfo.Instance.GameAmount);

@@ -42,7 +42,7 @@ public class FacebookTest : tk2dUIBaseDemoController
 		int numToAdd = UnityEngine.Random.Range(1, 5);
         foreach (FacebookFriend f in facebookFriends)
         {
-            tk2dUILayout layout = Instantiate(prefabItem) as tk2dUILayout;
+            tk2dUILayout layout = Instantiate(prefabItem);
             friendsScrollableArea.ContentLayoutContainer.AddLayoutAtIndex(layout, tk2dUILayoutItem.FixedSizeLayoutItem(), friendsScrollableArea.ContentLayoutContainer.ItemCount);
             DoSetActive(layout.transform, true);
             

@@ -1148,7 +1148,7 @@ public class GameManager : Singleton<GameManager> {
     /// </summary>
     void ResetGameManagerFixtures()
     {
-		currentChaalAmount = (float)Singleton<TableInfo>.Instance.BootAmount;
+		currentChaalAmount = Singleton<TableInfo>.Instance.BootAmount;
         UIManager1.Instance.ClearHiddenView();
     }
     #endregion

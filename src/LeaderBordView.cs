@@ -57,7 +57,7 @@ public class LeaderBordView : BaseView
 
         foreach (var item in records)
         {
-            GameObject generatedItem = (GameObject)Instantiate(recordItem);
+            GameObject generatedItem = Instantiate(recordItem);
             generatedItem.transform.parent = content;
             generatedItem.SetActive(true);
             Vector3 pos = new Vector3(0, y, 1);
@@ -87,7 +87,7 @@ public class LeaderBordView : BaseView
 
         foreach (var item in online)
         {
-            GameObject generatedItem = (GameObject)Instantiate(recordItem);
+            GameObject generatedItem = Instantiate(recordItem);
             generatedItem.SetActive(true);
             generatedItem.transform.parent = content;
             generatedItem.transform.localPosition = new Vector3(0, y, 1);
@@ -99,7 +99,7 @@ public class LeaderBordView : BaseView
 
         foreach (var item in offline)
         {
-            GameObject generatedItem = (GameObject)Instantiate(recordItem);
+            GameObject generatedItem = Instantiate(recordItem);
             generatedItem.SetActive(true);
             generatedItem.transform.parent = content;
             generatedItem.transform.localPosition = new Vector3(0, y, 1);

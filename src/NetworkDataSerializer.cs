@@ -58,7 +58,7 @@ public class NetworkDataSerializer {
 				List<int> items = null;
 				if(itemCount >= 0)
 				{
-					int capacity = (int)Math.Min((long)itemCount, (ms.Length - ms.Position) / sizeof(int));
+					int capacity = (int)Math.Min(itemCount, (ms.Length - ms.Position) / sizeof(int));
 					items = new List<int>(capacity);
 					for(int j=0;j<itemCount;j++)
 					{
