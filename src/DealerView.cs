@@ -101,7 +101,6 @@ public class DealerView : BaseView {
     /// </summary>
     string GetDealerTimeText(float miliseconds)
     {
-        long con = (long)miliseconds;
         if (((long)miliseconds / 60 / 60) > 0)
         {
             return "Dealing Since " + ((long)miliseconds / 60 / 60) + " Hours Ago";

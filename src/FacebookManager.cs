@@ -186,12 +186,11 @@ public class FacebookManager : Singleton<FacebookManager> {
 		
 		// An empty string means no exclusions; otherwise ids are split on commas with no trimming.
 		string[] excludeIds = (FriendSelectorExcludeIds == string.Empty) ? null : FriendSelectorExcludeIds.Split(',');
-		string filters = FriendSelectorFilters;
 		
 		
 		FB.AppRequest(FriendSelectorMessage,
 		              null, 
-		              filters,
+		              FriendSelectorFilters,
 		              excludeIds,
 		              maxRecipients,
 		              FriendSelectorData,
@@ -272,8 +271,7 @@ public class FacebookManager : Singleton<FacebookManager> {
 		{
 			var picDict = dict["picture"] as Dictionary<string,object>;	
 			var picDataDict = (Dictionary<string,object>)picDict["data"];
-			string pic = picDataDict["url"].ToString();
-			fbUser.profilePictureLink = pic;
+			fbUser.profilePictureLink = picDataDict["url"].ToString();
 		}
 		
 		return fbUser;

@@ -266,8 +266,7 @@ public class GameManager : Singleton<GameManager> {
     public void  SetIdAndUserName(string id,string userName,float amount,bool isPlayingAsGuest,string profilePicture)
     {
         profilePicture = Uri.EscapeUriString(profilePicture);
-        PlayerStructure tempPlayer = new PlayerStructure(id,userName, -1, 1, amount,isPlayingAsGuest,profilePicture, string.Empty);
-        iam = tempPlayer;
+        iam = new PlayerStructure(id,userName, -1, 1, amount,isPlayingAsGuest,profilePicture, string.Empty);
     }
 	
     /// <summary>
@@ -668,8 +667,7 @@ public class GameManager : Singleton<GameManager> {
     {
         foreach(KeyValuePair<string,PlayerStructure> kvp in joinedPlayers)
         {
-            PlayerStructure temp = kvp.Value;
-            if (temp.hasDabbo)
+            if (kvp.Value.hasDabbo)
             {
                 return true;
             }
@@ -686,9 +684,7 @@ public class GameManager : Singleton<GameManager> {
 	{
 		foreach(KeyValuePair<string,PlayerStructure> kvp in _joinedPlayers)
 		{
-			PlayerStructure temp = kvp.Value;
-			int pos = temp.playerPosition;
-			if (pos.Equals(seatIndex))
+			if (kvp.Value.playerPosition.Equals(seatIndex))
 			{
 				return true;
 			}
@@ -804,8 +800,7 @@ public class GameManager : Singleton<GameManager> {
     {
         foreach (KeyValuePair<string,PlayerStructure> kvp in joinedPlayers)
         {
-            PlayerStructure temp = kvp.Value;
-            if (temp.hasDabbo)
+            if (kvp.Value.hasDabbo)
             {
                 return kvp.Value;
             }

@@ -60,8 +60,7 @@ public class LeaderBordView : BaseView
             GameObject generatedItem = Instantiate(recordItem);
             generatedItem.transform.parent = content;
             generatedItem.SetActive(true);
-            Vector3 pos = new Vector3(0, y, 1);
-            generatedItem.transform.localPosition = pos;
+            generatedItem.transform.localPosition = new Vector3(0, y, 1);
             generatedItems.Add(generatedItem);
 
             y -= difference;

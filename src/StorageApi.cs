@@ -153,13 +153,11 @@ public class StorageApi : Singleton<StorageApi>
     }
     public static UserRecord ParseJsonToUserRecord(string json)
     {
-        UserRecord record = JsonConvert.DeserializeObject<UserRecord>(json);
-        return record;
+        return JsonConvert.DeserializeObject<UserRecord>(json);
     }
     public static string ParseUserRecordToJson(UserRecord userRecord)
     {
-        string output = JsonConvert.SerializeObject(userRecord);
-        return output;
+        return JsonConvert.SerializeObject(userRecord);
     }
     #region Response classes
     #endregion

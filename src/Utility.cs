@@ -153,9 +153,7 @@ public class Utility {
 	
 	public static PlayerStructure ParseJsonToPlayerStructure(JSONNode jsonPlayerNode,string test)
 	{
-		PlayerStructure ps = new PlayerStructure ();
-		ps = JsonConvert.DeserializeObject<PlayerStructure>(test);
-		return ps;
+		return JsonConvert.DeserializeObject<PlayerStructure>(test);
 	}
 	
 	#endregion
