@@ -47,9 +47,9 @@ public class DealerView : BaseView {
     {
         // Deducts the tip from the player's own balance before broadcasting TipData.
         Singleton<GameManager>.Instance.CheckIsAmountSetToMe(Singleton<GameManager>.Instance.iam.id, tip, true);
-        TipData dealerData = new TipData(tip, Singleton<GameManager>.Instance.iam.name);
+        TipData tipData = new TipData(tip, Singleton<GameManager>.Instance.iam.name);
 
-        string dataInJson = Newtonsoft.Json.JsonConvert.SerializeObject(dealerData);
+        string dataInJson = Newtonsoft.Json.JsonConvert.SerializeObject(tipData);
         appwarp.GetInstance().SendChat(dataInJson);
         HideView();
         Singleton<UIManager1>.Instance.dealerView.HideView();
@@ -99,17 +99,17 @@ public class DealerView : BaseView {
     /// The value is in seconds. 7300 gives "2 Hours Ago", 150 gives "2 Minutes Ago", and anything
     /// under 60 shows the rounded seconds.
     /// </summary>
-    string GetDealerTimeText(float miliseconds)
+    string GetDealerTimeText(float seconds)
     {
-        if (((long)miliseconds / 60 / 60) > 0)
+        if (((long)seconds / 60 / 60) > 0)
         {
-            return "Dealing Since " + ((long)miliseconds / 60 / 60) + " Hours Ago";
-        }else if (((long)miliseconds / 60) > 0)
+            return "Dealing Since " + ((long)seconds / 60 / 60) + " Hours Ago";
+        }else if (((long)seconds / 60) > 0)
         {
-            return "Dealing Since " + ((long)miliseconds / 60) + " Minutes Ago";
+            return "Dealing Since " + ((long)seconds / 60) + " Minutes Ago";
         }else
         {
-            return "Dealing Since " + Mathf.Round(miliseconds) + " Seconds Ago";
+            return "Dealing Since " + Mathf.Round(seconds) + " Seconds Ago";
         }
     }
 }

@@ -962,8 +962,8 @@ public class GameManager : Singleton<GameManager> {
     void AquireNextTurnPosition()
     {
         int nextUserPos = GetNextTurnUserPos(currentUserTurnPos);
-        string playerHand = GetPlayerIdBasedOnPosition(nextUserPos);
-        PlayerStructure player = joinedPlayers[playerHand];
+        string nextPlayerId = GetPlayerIdBasedOnPosition(nextUserPos);
+        PlayerStructure player = joinedPlayers[nextPlayerId];
         UIManager1.Instance.gameview.AddTurnAnimationToSeat(player.playerLocalPosition);
         
         if (player.id.Equals(iam.id))

@@ -217,13 +217,13 @@ public class MainView : BaseView
             appFacebookFriends.Add(item.id, item);
         }
 
-        Dictionary<string, FacebookFriend> appFacebookFriends1 = new Dictionary<string, FacebookFriend>();
+        Dictionary<string, FacebookFriend> friendsWithRecords = new Dictionary<string, FacebookFriend>();
 
         foreach (var item in users)
         {
             // Every returned FACEBOOK_ID must belong to an installed friend. Otherwise this lookup
             // throws before the progress popup is hidden.
-            appFacebookFriends1.Add(item.FACEBOOK_ID, appFacebookFriends[item.FACEBOOK_ID]);
+            friendsWithRecords.Add(item.FACEBOOK_ID, appFacebookFriends[item.FACEBOOK_ID]);
         }
 
         this.HideView();

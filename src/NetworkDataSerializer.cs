@@ -50,7 +50,7 @@ public class NetworkDataSerializer {
 			{
 				return null;
 			}
-			Dictionary<string,List<int>> test = new Dictionary<string, List<int>>();
+			Dictionary<string,List<int>> result = new Dictionary<string, List<int>>();
 			for(int i=0;i<count;i++)
 			{
 				string key = reader.ReadString();
@@ -65,9 +65,9 @@ public class NetworkDataSerializer {
 						items.Add(reader.ReadInt32());
 					}
 				}
-				test[key] = items;
+				result[key] = items;
 			}
-			return test; 
+			return result; 
 		}
 	}
 }

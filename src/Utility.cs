@@ -151,9 +151,9 @@ public class Utility {
 	}
 	
 	
-	public static PlayerStructure ParseJsonToPlayerStructure(JSONNode jsonPlayerNode,string test)
+	public static PlayerStructure ParseJsonToPlayerStructure(JSONNode jsonPlayerNode,string json)
 	{
-		return JsonConvert.DeserializeObject<PlayerStructure>(test);
+		return JsonConvert.DeserializeObject<PlayerStructure>(json);
 	}
 	
 	#endregion
@@ -164,33 +164,33 @@ public class Utility {
 	public static Dictionary<string,PlayerStructure> SortJoinedPlayerBasedOnPosition(Dictionary<string,PlayerStructure> joinedPlayers,bool isLocalPosition = false)
 	{
 		Dictionary<string,PlayerStructure> temp = new Dictionary<string, PlayerStructure>();
-		List<PlayerStructure> temp1 =new List<PlayerStructure> (joinedPlayers.Values);
+		List<PlayerStructure> players =new List<PlayerStructure> (joinedPlayers.Values);
 		//sort based on player position in ascending order.
-		int index = 0;
-		int index1 = 0;
-		for (int outerIdx=1;outerIdx<temp1.Count;outerIdx++) {
-			for (int innerIdx=0;innerIdx<(temp1.Count-outerIdx);innerIdx++) {
+		int position = 0;
+		int nextPosition = 0;
+		for (int outerIdx=1;outerIdx<players.Count;outerIdx++) {
+			for (int innerIdx=0;innerIdx<(players.Count-outerIdx);innerIdx++) {
 				if(isLocalPosition)
 				{
-				index = temp1 [innerIdx].playerLocalPosition;
-				index1 = temp1 [innerIdx + 1].playerLocalPosition;
+				position = players [innerIdx].playerLocalPosition;
+				nextPosition = players [innerIdx + 1].playerLocalPosition;
 				}else{
-				index = temp1 [innerIdx].playerPosition;
-				index1 = temp1 [innerIdx + 1].playerPosition;
+				position = players [innerIdx].playerPosition;
+				nextPosition = players [innerIdx + 1].playerPosition;
 				}
-				if (index > index1) {
-					PlayerStructure temp2 = temp1 [innerIdx];
-					temp1 [innerIdx] = temp1 [innerIdx + 1];
-					temp1 [innerIdx + 1] = temp2;
+				if (position > nextPosition) {
+					PlayerStructure swap = players [innerIdx];
+					players [innerIdx] = players [innerIdx + 1];
+					players [innerIdx + 1] = swap;
 				}
 			}
 		}
 		
-		foreach (PlayerStructure item in temp1) {
+		foreach (PlayerStructure item in players) {
 			temp.Add(item.id,item);
 		}
 		
-		temp1 = null;
+		players = null;
 		return temp;
 	}
 	
@@ -199,33 +199,33 @@ public class Utility {
 	{
 		Dictionary<string,BiteValue> temp = new Dictionary<string, BiteValue> ();
 		
-		List<string> temply = new List<string> (playersHand.Keys);
-		List<BiteValue> temp1 =new List<BiteValue> (playersHand.Values);
+		List<string> playerIds = new List<string> (playersHand.Keys);
+		List<BiteValue> hands =new List<BiteValue> (playersHand.Values);
 		//sort based on bite value in descending order.
-		int index = 0;
-		int index1 = 0;
-		for (int outerIdx=1;outerIdx<temp1.Count;outerIdx++) {
-			for (int innerIdx=0;innerIdx<(temp1.Count-outerIdx);innerIdx++) {
-				index = temp1 [innerIdx].biteValue;
-				index1 = temp1 [innerIdx + 1].biteValue;
+		int handValue = 0;
+		int nextHandValue = 0;
+		for (int outerIdx=1;outerIdx<hands.Count;outerIdx++) {
+			for (int innerIdx=0;innerIdx<(hands.Count-outerIdx);innerIdx++) {
+				handValue = hands [innerIdx].biteValue;
+				nextHandValue = hands [innerIdx + 1].biteValue;
 				
-				if (index < index1) {
-					BiteValue secondTemp = temp1 [innerIdx];
-					string willStay = temply[innerIdx];
-					temp1 [innerIdx] = temp1 [innerIdx + 1];
-					temply[innerIdx] = temply[innerIdx + 1];
-					temp1 [innerIdx + 1] = secondTemp;
-					temply[innerIdx + 1] = willStay;
+				if (handValue < nextHandValue) {
+					BiteValue secondTemp = hands [innerIdx];
+					string willStay = playerIds[innerIdx];
+					hands [innerIdx] = hands [innerIdx + 1];
+					playerIds[innerIdx] = playerIds[innerIdx + 1];
+					hands [innerIdx + 1] = secondTemp;
+					playerIds[innerIdx + 1] = willStay;
 				}
 			}
 		}
 
-		for (int i=0;i<temp1.Count;i++) {
-			temp.Add(temply[i],temp1[i]);
+		for (int i=0;i<hands.Count;i++) {
+			temp.Add(playerIds[i],hands[i]);
 		}
 		
 		
-		temp1 = null;
+		hands = null;
 		return temp;
 	}
 	
