@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using com.shephertz.app42.gaming.multiplayer.client.events;
-using com.shephertz.app42.gaming.multiplayer.client.command;
+using com.shephertz.app42.gaming.multiplayer.client;
 
 /// <summary>
 /// Drives the connect, lobby, room and seat flow from network callbacks and switches between the
@@ -215,7 +215,7 @@ public class UIManager :Singleton<UIManager>
 	public void OnGetMatchedRoomDone(MatchedRoomsEvent matchedRoom)
 	{
 		Debug.Log(matchedRoom.getResult());
-		if (matchedRoom.getResult() == AppWarpResultCode.SUCCEED)
+		if (matchedRoom.getResult() == WarpResponseResultCode.SUCCESS)
 		{
 			Debug.Log("Length = " + matchedRoom.getRoomsData().Length);
 			if (matchedRoom.getRoomsData().Length == 0)
@@ -252,7 +252,7 @@ public class UIManager :Singleton<UIManager>
 
 	public void OnGetLiveRoomInfoSuccess(LiveRoomInfoEvent liveRoomInfoEvent)
 	{
-		if (liveRoomInfoEvent.getResult() == AppWarpResultCode.SUCCEED) 
+		if (liveRoomInfoEvent.getResult() == WarpResponseResultCode.SUCCESS) 
 		{
 			appwarp.GetInstance().SubscribeRoom(liveRoomInfoEvent.getData().getId());
 			Singleton<GameManager>.Instance.myRoomProperties = liveRoomInfoEvent.getProperties();

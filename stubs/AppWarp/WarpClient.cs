@@ -305,14 +305,6 @@ namespace com.shephertz.app42.gaming.multiplayer.client
     }
 }
 
-namespace com.shephertz.app42.gaming.multiplayer.client.command
-{
-    public static class AppWarpResultCode
-    {
-        public const byte SUCCEED = 0;
-    }
-}
-
 namespace com.shephertz.app42.gaming.multiplayer.client.lib.helper
 {
     // Reads the stand-in server's JSON into the shapes the SDK's events hand out.
