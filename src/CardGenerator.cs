@@ -112,11 +112,11 @@ public class CardGenerator : Base
         return cardNo;
     }
 
-    private void GenerateNewBite(string name, Vector3 pos1)
+    private void GenerateNewBite(string name, Vector3 position)
     {
         var go = GameObject.Instantiate(bite);
         generatedBites.Add(go.transform);
-        go.transform.position = pos1;
+        go.transform.position = position;
         go.name = name;
         GenerateNewCard(go, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 10), GetUniqueRandomNumber());
         GenerateNewCard(go, new Vector3(0.4f, 0, -1), Quaternion.Euler(0, 0, -5), GetUniqueRandomNumber());
@@ -125,11 +125,11 @@ public class CardGenerator : Base
 
     }
 
-    public GameObject GetBite(List<int> cards, Vector3 pos1, string name)
+    public GameObject GetBite(List<int> cards, Vector3 position, string name)
     {
         var go = GameObject.Instantiate(bite);
         generatedBites.Add(go.transform);
-        go.transform.position = pos1;
+        go.transform.position = position;
         go.name = name;
         GenerateNewCard(go, new Vector3(-0.3f, 0, 0), Quaternion.Euler(0, 0, 10), cards[0]);
         GenerateNewCard(go, new Vector3(0f, 0.025f,0), Quaternion.Euler(0, 0, 360f), cards[1]);
